@@ -15,6 +15,7 @@ public class ADBuff : EventSingleton<ADBuff>
     private void Awake()
     {
         RegisterGameEvent(GameEventType.LobbyActive);
+        RegisterGameEvent(GameEventType.BuffObjectControll);
     }
 
     public override void OnDestroy()
@@ -33,6 +34,11 @@ public class ADBuff : EventSingleton<ADBuff>
                 {
                     NJUtil.SendGameEvent(GameEventType.BuffObjectControll, null, true);
                 }
+                break;
+            case GameEventType.BuffObjectControll:
+                // The payload is whether the buff icon and alarm show.
+                SetUI();
+                SetObjectActive(ge.ReadBool());
                 break;
         }
     }

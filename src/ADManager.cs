@@ -28,6 +28,7 @@ public class ADManager : MonoSingleton<ADManager>
 			return;
 
 		Advertisement.Initialize(AOS_UnityAdsID, true);
+		isInit_ADMob = true;
 	}
 
     public void ViewBanner()

@@ -87,7 +87,7 @@ public static class DataManager
             TutorialManager2.Instance.StartTutorial();
         }
 
-        if (GameManager.Instance.startTuto != TutorialManager2.TutoStepEnum.START)
+        if (GameManager.Instance.startTuto != TutorialManager2.STEP.START)
         {
             TutorialManager2.Instance.nowStep.value = GameManager.Instance.startTuto;
         }

@@ -65,6 +65,8 @@ public class GameController : EventSingleton<GameController> {
         switch (ge.event_type)
         {
             case GameEventType.LobbyToIngame:
+                NJUtil.SendGameEvent(GameEventType.InGameActive);
+                NJUtil.SendGameEvent(GameEventType.InGameReady);
                 break;
             case GameEventType.LobbyActive:
                 GameReset();

@@ -350,7 +350,7 @@ public class Panel_UI : UIMaster
                 if (curCombo > 1)
                 {
                     string comboText = MonoSingleton<TableManager>.Instance.GetCaption("cp_combo");
-                    Label_Combo.GetComponentInChildren<UILabel>().text = string.Format("{0} {1}", curCombo, comboText);
+                    Label_Combo.GetComponentInChildren<UILabel>(true).text = string.Format("{0} {1}", curCombo, comboText);
                     Label_Combo.GetComponent<Animator>().CrossFadeInFixedTime("ingame_combo_label", 0);
                     Label_Combo.gameObject.SetActive(true);
 

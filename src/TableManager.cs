@@ -130,6 +130,7 @@ public class TableManager : MonoSingleton<TableManager>
             asset = AssetBundleManager.Instance.GetTextAsset(DataTableList.DT_NB_Datas_xlsx);
             fileContents = asset.text;
             data_table = JsonConvert.DeserializeObject<TableContext_Data>(fileContents);
+            this.SetConstraints();
 
             // Must follow the caption table load above. It runs only when this branch loads,
             // because the city guard blocks reloads.

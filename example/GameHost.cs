@@ -1,0 +1,284 @@
+// The host's part: what Unity's editor assets would hold (the two scenes, the prefabs the scripts load,
+// the inspector values and the animation events), registered with the engine stand-in.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public static class GameHost
+{
+    /// <summary>Lists and arrays of view objects get this many blank entries (the gauge slots need it).</summary>
+    static int SlotCount { get { return CommonInfo.MAX_COLON_NUM; } }
+
+    public static void Register()
+    {
+        Host.RegisterScene("TitleScene", BuildTitle);
+        Host.RegisterScene("MainScene", BuildMain);
+
+        foreach (PrefabName window in Enum.GetValues(typeof(PrefabName)))
+        {
+            PrefabName name = window;
+            Host.RegisterResource(NJUtil.GetPrefab_Path(name), () => Window(name));
+        }
+        Host.RegisterResource("Prefabs/CharacterImages", CharacterImages);
+        for (int i = 1; i <= 12; i++)
+            Host.RegisterResource("Prefabs/npc" + i, () => Blank<Spine.Unity.SkeletonAnimation>("npc"));
+        Host.RegisterResource("Prefabs/BGObject", BGObject);
+        Host.RegisterResource("Prefabs/EffectCoin", () => Blank<EffectCoin>("EffectCoin"));
+        Host.RegisterResource("Prefabs/Button_Interior_Slot", () => Blank<Grid_InteriorSlot>("Button_Interior_Slot"));
+        Host.RegisterResource("Prefabs/Button_Language", () => Blank<Grid_Language>("Button_Language"));
+
+        // The aisle, window and background pieces the city categories name.
+        string categories = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "DT_City_Category_xlsx.json"));
+        foreach (var category in JsonConvert.DeserializeObject<TableContext_City_Category>(categories).city_category)
+            foreach (string piece in new[] { category.aisle, category.window, category.background })
+            {
+                string name = piece;
+                Host.RegisterResource("Prefabs/" + name, () => new GameObject(name));
+            }
+
+        // The toilet's clear clip ends the round (EventManager.SendEvent_GameEnd is its animation event).
+        Host.RegisterClipEvent("ingame_toilet_clear", 2f, "SendEvent_GameEnd");
+    }
+
+    static void BuildTitle()
+    {
+        MainCamera();
+        Fill(new GameObject("TitleManager").AddComponent<TitleManager>());
+        new GameObject("GameManager").AddComponent<GameManager>();
+        CustomData data = new GameObject("CustomData").AddComponent<CustomData>();
+        data.PlayerPositionX = 400;
+        data.InsaneDelay = data.PerfectDelay = data.GreatDelay = data.GoodDelay = data.BadDelay = 1;
+        data.RunSpeed = 3;
+        data.InsaneSpeed = 10; data.PerfectSpeed = 8; data.GreatSpeed = 6; data.GoodSpeed = 5; data.BadSpeed = 3;
+        data.MinCameraRange = 70;
+        data.LimitTouchEvent = 5;
+        Ads("ADManager2");
+        BackProcess();
+    }
+
+    static void BuildMain()
+    {
+        MainCamera();
+        new GameObject("GameController").AddComponent<GameController>();
+        new GameObject("StateManager").AddComponent<StateManager>();
+        Fill(new GameObject("TouchController").AddComponent<TouchController>());
+        Fill(new GameObject("BGManager").AddComponent<BGManager>());
+        CharacterManager characters = new GameObject("CharacterManager").AddComponent<CharacterManager>();
+        characters.maxNPCNum = 3;
+        Fill(characters);
+        Fill(new GameObject("Player").AddComponent<Player>());
+        // The bonus box starts hidden in the panel (the score only builds while it is).
+        Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
+        Fill(new GameObject("UIController").AddComponent<UIController>());
+        new GameObject("EventManager").AddComponent<EventManager>();
+        Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
+        UI_Trophy trophy = Fill(new GameObject("UI_Trophy").AddComponent<UI_Trophy>());
+        trophy.trophyRangeMin = new[] { 1, 10, 100, 1000 };
+        Ads("ADManager2");
+        Fill(new GameObject("ADBuff").AddComponent<ADBuff>());
+        new GameObject("DebugPanel").AddComponent<DebugPanel>();
+        BackProcess();
+    }
+
+    static void MainCamera()
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+    }
+
+    static void Ads(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<ADManager2>().heyzapObject = go.AddComponent<AdManager>();
+    }
+
+    static void BackProcess()
+    {
+        if (global::BackProcess.inst)
+            return;
+        GameObject go = new GameObject("BackProcess");
+        Fill(go.AddComponent<BackProcess>());
+        UnityEngine.Object.DontDestroyOnLoad(go);
+    }
+
+    /// <summary>A window: its own class when the game has one, else a blank panel.</summary>
+    static GameObject Window(PrefabName name)
+    {
+        Type type = typeof(Panel_UI).Assembly.GetType(name.ToString());
+        return Window(type != null && typeof(Component).IsAssignableFrom(type) ? type : null, name.ToString());
+    }
+
+    static GameObject Window(Type type, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<UIPanel>();
+        // Panel_UI plays its result labels on child 1's Animator.
+        new GameObject("Anchor").transform.parent = go.transform;
+        new GameObject("Labels").AddComponent<Animator>().transform.parent = go.transform;
+        if (type != null)
+            Fill((Component)go.AddComponent(type));
+        return go;
+    }
+
+    /// <summary>A bystander: child 0 is the Character, child 1 its shadow.</summary>
+    static GameObject CharacterImages()
+    {
+        GameObject root = new GameObject("CharacterImages");
+        GameObject body = Child(root, "Character");
+        Child(root, "Shadow");
+        Child(body, "Body");
+        Child(body, "Hit");
+        body.tag = "Untagged";
+        body.AddComponent<Animator>();
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<BoxCollider>();
+        Character character = body.AddComponent<Character>();
+        GameObject ui = Child(body, "UI_Character");
+        GameObject gauge = Child(ui, "Gauge");
+        Child(gauge, "Back");
+        Child(gauge, "Front");
+        character.UI_Character = ui.transform;
+        character.Parent_Character = root.transform;
+        character.Gold = Child(body, "Gold");
+        character.Gold.AddComponent<Animator>();
+        return Fill(character).gameObject.transform.parent.gameObject;
+    }
+
+    /// <summary>The finish scene under BGManager.Toilet: its clear clip sends GameEnd.</summary>
+    static GameObject BGObject()
+    {
+        GameObject go = new GameObject("BGObject");
+        Animator clip = go.AddComponent<Animator>();
+        clip.defaultState = "ingame_toilet_clear";
+        go.AddComponent<EventManager>();
+        Toilet toilet = Fill(go.AddComponent<Toilet>());
+        toilet.ToiletAni = clip;
+        return go;
+    }
+
+    static GameObject Blank<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        Fill(go.AddComponent<T>());
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    /// <summary>
+    /// What the inspector would have set: every view field nobody set (objects, transforms, labels,
+    /// sprites, bars, animators and other engine or UI components, and lists of objects and sprites)
+    /// gets blank child objects.
+    /// </summary>
+    public static T Fill<T>(T component) where T : Component
+    {
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (field.IsDefined(typeof(HideInInspector), true))
+                continue;
+            Type type = field.FieldType;
+            object value = field.GetValue(component);
+            if (IsView(type) && (value == null || !(UnityEngine.Object)value))
+                field.SetValue(component, Make(type, field.Name, component.transform));
+            else if (type.IsArray && IsSlot(type.GetElementType()) && value == null)
+            {
+                Array slots = Array.CreateInstance(type.GetElementType(), SlotCount);
+                for (int i = 0; i < SlotCount; i++)
+                    slots.SetValue(Make(type.GetElementType(), field.Name + i, component.transform), i);
+                field.SetValue(component, slots);
+            }
+            else if (value is IList list && list.Count == 0 && type.IsGenericType && IsSlot(type.GetGenericArguments()[0]))
+            {
+                for (int i = 0; i < SlotCount; i++)
+                    list.Add(Make(type.GetGenericArguments()[0], field.Name + i, component.transform));
+            }
+        }
+        return component;
+    }
+
+    static bool IsView(Type type)
+    {
+        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly);
+    }
+
+    static bool IsSlot(Type type)
+    {
+        return type == typeof(GameObject) || type == typeof(UISprite) || type == typeof(UILabel) || type == typeof(Animator);
+    }
+
+    static object Make(Type type, string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        if (type == typeof(GameObject))
+            return go;
+        if (type == typeof(Transform))
+        {
+            // Labels are referenced by their transform and read back as a UILabel with an Animator.
+            go.AddComponent<UILabel>();
+            go.AddComponent<Animator>();
+            new GameObject("Text").AddComponent<UILabel>().transform.parent = go.transform;
+            return go.transform;
+        }
+        return go.AddComponent(type);
+    }
+
+    /// <summary>Runs the player loop until the condition holds or the time runs out.</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds; t += Host.FrameTime)
+        {
+            if (condition())
+                return true;
+            Host.Frame();
+        }
+        return condition();
+    }
+
+    /// <summary>The title scene, its 4 s logo and the asset download, up to a running MainScene.</summary>
+    public static bool StartGame()
+    {
+        Host.LoadScene("TitleScene");
+        bool up = RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainScene" && Panel_UI.inst != null, 30f);
+        Host.Tick(1f);
+        return up;
+    }
+
+    /// <summary>
+    /// One round from the lobby tap: each tap lands when the gauge reaches `tapAt` (0.97 is its best
+    /// band, 0.3 a bad one). Returns when the result window opens or the time runs out.
+    /// </summary>
+    public static bool PlayRound(float tapAt, Action<string> log)
+    {
+        TouchController.Instance.Touch_All();
+        if (!RunUntil(() => GameController.Instance.m_currentState == GameController.InGameState.GameStart, 10f))
+            return false;
+        int taps = 0;
+        bool ended = RunUntil(() =>
+        {
+            UIProgressBar gauge = Player.Instance.TouchGauge;
+            if (gauge.gameObject.activeSelf && TouchController.Instance.isEnableTouch && gauge.value >= tapAt)
+            {
+                TouchController.Instance.Touch_All();
+                taps++;
+            }
+            return InGame_Result.inst != null && InGame_Result.inst.gameObject.activeInHierarchy
+                || UIController.GetUIObject(PrefabName.Popup_AD) != null || UIController.GetUIObject(PrefabName.InGame_Popup_LostPoop) != null
+                || UIController.GetUIObject(PrefabName.Lobby_Popup_Rate) != null;
+        }, 120f);
+        if (log != null)
+            log(string.Format("taps {0}, score {1}, victory {2}", taps, BGManager.Instance.m_ScoreInt, DataManager.GetData.commonInfo.isVictory));
+        return ended;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Local push notifications. The device's notification service is not here: Init_LocalPush only
+/// records that the game asked for it.
+/// </summary>
+public class NotificationManager : MonoSingleton<NotificationManager>
+{
+    public bool isInit;
+
+    public void Init_LocalPush()
+    {
+        isInit = true;
+    }
+}
