@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and the game keep static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh engine, persistent folder, player and service stand-ins, with the example's scenes and prefabs.</summary>
+public static class TestGame
+{
+    public static string DataPath;
+
+    public static void Reset()
+    {
+        Host.Reset();
+        DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("GAME_ASSET_SERVER", null);
+        typeof(DataManager).GetField("gameData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(AssetBundleManager).GetField("OnCompleteAssetBundle", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        UIController.LoadobjectDict.Clear();
+        UIController.isUnityAds = UIController.isResultBox = UIController.isLevelUp = UIController.isOption = UIController.isLanguage = false;
+        Social.Reset();
+        Facebook.Unity.FB.Reset();
+        UnityEngine.Advertisements.Advertisement.Reset();
+        Heyzap.HeyzapAds.Reset();
+        AndroidJavaObject.Log.Clear();
+        GameHost.Register();
+    }
+
+    /// <summary>Title scene to a running MainScene with the tables loaded.</summary>
+    public static void StartToMain()
+    {
+        Reset();
+        Assert.True(GameHost.StartGame());
+    }
+
+    public static UserCommonInfo Player { get { return DataManager.GetData.commonInfo; } }
+}
