@@ -29,7 +29,13 @@ public static class GameHost
         Host.RegisterResource("Prefabs/BGObject", BGObject);
         Host.RegisterResource("Prefabs/EffectCoin", () => Blank<EffectCoin>("EffectCoin"));
         Host.RegisterResource("Prefabs/Button_Interior_Slot", () => Blank<Grid_InteriorSlot>("Button_Interior_Slot"));
-        Host.RegisterResource("Prefabs/Button_Language", () => Blank<Grid_Language>("Button_Language"));
+        // The language button's selection mark starts hidden (Grid_Language only ever shows it).
+        Host.RegisterResource("Prefabs/Button_Language", () =>
+        {
+            GameObject button = Blank<Grid_Language>("Button_Language");
+            button.GetComponent<Grid_Language>().img_Select.SetActive(false);
+            return button;
+        });
 
         // The aisle, window and background pieces the city categories name.
         string categories = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "DT_City_Category_xlsx.json"));
@@ -49,6 +55,7 @@ public static class GameHost
         MainCamera();
         Fill(new GameObject("TitleManager").AddComponent<TitleManager>());
         new GameObject("GameManager").AddComponent<GameManager>();
+        new GameObject("FaceBookManager").AddComponent<FaceBookManager>();
         CustomData data = new GameObject("CustomData").AddComponent<CustomData>();
         data.PlayerPositionX = 400;
         data.InsaneDelay = data.PerfectDelay = data.GreatDelay = data.GoodDelay = data.BadDelay = 1;
@@ -80,8 +87,27 @@ public static class GameHost
         trophy.trophyRangeMin = new[] { 1, 10, 100, 1000 };
         Ads("ADManager2");
         Fill(new GameObject("ADBuff").AddComponent<ADBuff>());
+        Lobby();
         new GameObject("DebugPanel").AddComponent<DebugPanel>();
         BackProcess();
+    }
+
+    /// <summary>The lobby room: interior list and tabs, room view, window backdrop, avatar, drone and promotion frame.</summary>
+    static void Lobby()
+    {
+        InteriorManager interiors = Fill(new GameObject("InteriorManager").AddComponent<InteriorManager>());
+        interiors.GridObject.AddComponent<UIGrid>();
+        interiors.ScrollObject.AddComponent<SpringPanel>();
+        foreach (InteriorType type in Enum.GetValues(typeof(InteriorType)))
+            if (type != InteriorType.NONE)
+                Fill(new GameObject("Tab_" + type).AddComponent<Grid_InteriorMenu>()).m_Type = type;
+        Fill(new GameObject("UI_LobbyUI").AddComponent<UI_LobbyUI>());
+        Fill(new GameObject("InteriorAfterEffect").AddComponent<InteriorAfterEffect>());
+        new GameObject("BGObject_Aisle").AddComponent<BGObject_Aisle>();
+        Fill(new GameObject("SpinePlayer").AddComponent<SpinePlayer>());
+        Fill(new GameObject("Icon_Equip").AddComponent<Icon_Equip>());
+        new GameObject("Dron").AddComponent<TweenPosition>().gameObject.AddComponent<Dron>();
+        Fill(new GameObject("Frame_AD").AddComponent<Frame_AD>());
     }
 
     static void MainCamera()
@@ -103,7 +129,12 @@ public static class GameHost
         if (global::BackProcess.inst)
             return;
         GameObject go = new GameObject("BackProcess");
-        Fill(go.AddComponent<BackProcess>());
+        BackProcess back = go.AddComponent<BackProcess>();
+        // Its notice and wait panels, hidden until shown.
+        back.notice = Fill(Child(go, "Notice").AddComponent<NoticePanel>());
+        back.syswait = Fill(Child(go, "SystemWait").AddComponent<SystemWait>());
+        back.notice.gameObject.SetActive(false);
+        back.syswait.gameObject.SetActive(false);
         UnityEngine.Object.DontDestroyOnLoad(go);
     }
 

@@ -212,6 +212,10 @@ public class ADManager2 : MonoBehaviour
 
 		DebugPanel.Log("## IncentivizedAd SHOW");
 
+        // A watched video is announced as View_UnityAd, which counts the mission and lifts the ad lock.
+        System.Action<bool> reply = callback;
+        callback = (watched) => { if (watched) NJUtil.SendGameEvent(GameEventType.View_UnityAd); reply(watched); };
+
         // Both listeners capture the same callback variable and null it after reporting. If the
         // network and display listeners both fire, the caller still gets only the first true or
         // false.

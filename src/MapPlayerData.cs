@@ -51,6 +51,7 @@ public class MapPlayerData : MonoSingleton<MapPlayerData>
     public void ResetDistance()
     {
         TotalTime = 0;
+        Total_Distance = 0;
     }
 
     /// <summary>

@@ -344,8 +344,8 @@ public static class NJUtil
         // DecryptedData is never longer than EncryptedData.
         byte[] PlainText = new byte[EncryptedData.Length];
 
-        // Start decrypting.
-        int DecryptedCount = cryptoStream.Read(PlainText, 0, PlainText.Length);
+        // Start decrypting. One Read may return only part of the data on .NET, so read to the end.
+        int DecryptedCount = cryptoStream.ReadAtLeast(PlainText, PlainText.Length, false);
 
         memoryStream.Close();
         cryptoStream.Close();

@@ -204,7 +204,7 @@ public class UserCommonInfo
     public double GET_PlusGoldValue() { return isSubscription ? 2 : 1; }
 
     /// <summary>
-    /// Gold earned since GameEndTime: whole hours' worth up to the position's max_time, at the hourly
+    /// Gold earned since GameEndTime: the hours away (fractional) up to the position's max_time, at the hourly
     /// gold of every owned city, capped by the position's max_gold; rounded down.
     /// </summary>
     public double CheckWelcomeGold()

@@ -20,6 +20,11 @@ public static class TestGame
         Environment.SetEnvironmentVariable("GAME_ASSET_SERVER", null);
         typeof(DataManager).GetField("gameData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(AssetBundleManager).GetField("OnCompleteAssetBundle", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        var procs = (Neon.ReturnProc)typeof(BackProcess).GetField("procs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        procs.proc.Clear();
+        Neon.PlayTime.SetPause(false);
+        Neon.PlayTime.speed = 1f;
+        Neon.PlayTime.basetime = 0f;
         UIController.LoadobjectDict.Clear();
         UIController.isUnityAds = UIController.isResultBox = UIController.isLevelUp = UIController.isOption = UIController.isLanguage = false;
         Social.Reset();

@@ -43,6 +43,8 @@ namespace Neon
             MMotion[] ar = obj.GetComponents<MMotion>();
             foreach (MMotion md in ar) if (md.title == title)
                 {
+                    // Destroy waits for the end of the frame: disabled now, so a Begin right after adds a new one.
+                    md.enabled = false;
                     GameObject.Destroy(md);
                 }
         }
