@@ -76,8 +76,12 @@ public static class GameHost
         Fill(new GameObject("BGManager").AddComponent<BGManager>());
         CharacterManager characters = new GameObject("CharacterManager").AddComponent<CharacterManager>();
         characters.maxNPCNum = 3;
-        Fill(characters);
-        Fill(new GameObject("Player").AddComponent<Player>());
+        // The UI root's scale: the screen height maps to 2 world units.
+        Fill(characters).parentObject.transform.localScale = Vector3.one * (2f / 720f);
+        GameObject runner = new GameObject("Player");
+        runner.tag = "Player";
+        runner.AddComponent<BoxCollider>();
+        Fill(runner.AddComponent<Player>());
         // The bonus box starts hidden in the panel (the score only builds while it is).
         Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
         Fill(new GameObject("UIController").AddComponent<UIController>());
@@ -295,9 +299,16 @@ public static class GameHost
         TouchController.Instance.Touch_All();
         if (!RunUntil(() => GameController.Instance.m_currentState == GameController.InGameState.GameStart, 10f))
             return false;
-        int taps = 0;
+        int taps = 0, hits = 0;
         bool ended = RunUntil(() =>
         {
+            // The physics contact: a bystander that the runner reaches is hit.
+            foreach (Character bystander in UnityEngine.Object.FindObjectsOfType<Character>())
+                if (bystander.State == CharaState.Ready && bystander.Parent_Character.position.x <= Player.Instance.transform.position.x)
+                {
+                    Host.TriggerEnter(bystander.gameObject, Player.Instance.GetComponent<BoxCollider>());
+                    hits++;
+                }
             UIProgressBar gauge = Player.Instance.TouchGauge;
             if (gauge.gameObject.activeSelf && TouchController.Instance.isEnableTouch && gauge.value >= tapAt)
             {
@@ -309,7 +320,7 @@ public static class GameHost
                 || UIController.GetUIObject(PrefabName.Lobby_Popup_Rate) != null;
         }, 120f);
         if (log != null)
-            log(string.Format("taps {0}, score {1}, victory {2}", taps, BGManager.Instance.m_ScoreInt, DataManager.GetData.commonInfo.isVictory));
+            log(string.Format("taps {0}, bystanders hit {1}, score {2}, victory {3}", taps, hits, BGManager.Instance.m_ScoreInt, DataManager.GetData.commonInfo.isVictory));
         return ended;
     }
 }
