@@ -25,6 +25,8 @@ public static class Program
         Host.Tick(2f);
         Console.WriteLine("result: {0}, score {1}, best {2}, coins {3}, happy points {4}", player.isVictory ? "clear" : "fail",
             player.GetLastScore(), player.highScore, player.coin, player.curHappyPoint);
+        // Leaving the program quits the application, which saves the progress for the next start.
+        Host.ApplicationQuit();
         return 0;
     }
 
