@@ -28,6 +28,18 @@ public static class GameHost
             Host.RegisterResource("Prefabs/npc" + i, () => Blank<Spine.Unity.SkeletonAnimation>("npc"));
         Host.RegisterResource("Prefabs/BGObject", BGObject);
         Host.RegisterResource("Prefabs/EffectCoin", () => Blank<EffectCoin>("EffectCoin"));
+        // The map tool's tiles: the first child is the part a blinking tile hides.
+        foreach (ResourceName tile in Enum.GetValues(typeof(ResourceName)))
+        {
+            string name = tile.ToString();
+            Host.RegisterResource("Prefabs/" + name, () =>
+            {
+                GameObject go = new GameObject(name);
+                Child(go, "Sprite");
+                go.AddComponent<TileAction>();
+                return go;
+            });
+        }
         Host.RegisterResource("Prefabs/Button_Interior_Slot", () => Blank<Grid_InteriorSlot>("Button_Interior_Slot"));
         // The language button's selection mark starts hidden (Grid_Language only ever shows it).
         Host.RegisterResource("Prefabs/Button_Language", () =>

@@ -157,8 +157,6 @@ public class ADManager : MonoSingleton<ADManager>
 			break;
 		}
 
-		if (show)
-			NJUtil.SendGameEvent(GameEventType.View_UnityAd);
 		if (OnVideoFinished != null)
 			OnVideoFinished(show);
 	}

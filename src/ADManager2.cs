@@ -212,9 +212,17 @@ public class ADManager2 : MonoBehaviour
 
 		DebugPanel.Log("## IncentivizedAd SHOW");
 
-        // A watched video is announced as View_UnityAd, which counts the mission and lifts the ad lock.
+        // The video has closed: a watched one is announced as View_UnityAd (the mission counts it and
+        // the ad lock lifts); an unwatched one only lifts the lock.
         System.Action<bool> reply = callback;
-        callback = (watched) => { if (watched) NJUtil.SendGameEvent(GameEventType.View_UnityAd); reply(watched); };
+        callback = (watched) =>
+        {
+            if (watched)
+                NJUtil.SendGameEvent(GameEventType.View_UnityAd);
+            else
+                UIController.isUnityAds = false;
+            reply(watched);
+        };
 
         // Both listeners capture the same callback variable and null it after reporting. If the
         // network and display listeners both fire, the caller still gets only the first true or

@@ -139,6 +139,8 @@ public class GameManager : EventSingleton<GameManager>
 
     void OnApplicationQuit()
     {
+        if (DataManager.IsNull)
+            return;
         DataManager.GetData.commonInfo.GameEndTime = NJUtil.GetTime();
         DataManager.SetUserData();
     }

@@ -60,9 +60,8 @@ public class MapObjectControll : MonoSingleton<MapObjectControll>
     }
 
     /// <summary>
-    /// Replaces the map with the saved one; without a saved map nothing changes. An object is its
-    /// registered prefab "Prefabs/{name}", else a blank object with one child (the part a blinking
-    /// tile hides).
+    /// Replaces the map with the saved one, each object from its prefab "Prefabs/{name}"; without a
+    /// saved map nothing changes.
     /// </summary>
     public void LoadAllData()
     {
@@ -72,22 +71,8 @@ public class MapObjectControll : MonoSingleton<MapObjectControll>
         ClearObjects();
         foreach (MapEntry entry in JsonConvert.DeserializeObject<List<MapEntry>>(File.ReadAllText(FilePath)))
         {
-            GameObject prefab = Resources.Load("Prefabs/" + entry.name) as GameObject;
-            GameObject obj;
-            if (prefab != null)
-            {
-                obj = NGUITools.AddChild(gameObject, prefab);
-            }
-            else
-            {
-                obj = new GameObject(entry.name.ToString());
-                obj.transform.parent = transform;
-                new GameObject("Sprite").transform.parent = obj.transform;
-            }
-
+            GameObject obj = NGUITools.AddChild(gameObject, Resources.Load("Prefabs/" + entry.name) as GameObject);
             TileAction tile = obj.GetComponent<TileAction>();
-            if (tile == null)
-                tile = obj.AddComponent<TileAction>();
             tile.m_ToolType = entry.tool;
             tile.m_TileName = entry.name;
             obj.transform.localPosition = new Vector3(entry.x, entry.y, entry.z);

@@ -8,7 +8,6 @@ public class TableContext_Alarm
 {
     public class Alarm_Node
     {
-        public int idx;
         public AlarmAdsName alarm_name;
     }
 

@@ -26,7 +26,6 @@ public class TableContext_Mission
             combo,
         }
 
-        public int idx;
         public MissionType type;
         public int value;
     }

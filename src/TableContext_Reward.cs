@@ -8,7 +8,6 @@ public class TableContext_Reward
 {
     public class Reward_Node
     {
-        public int idx;
         public int reward_index;
         public RewardAdsName reward_name;
     }

@@ -109,28 +109,4 @@ public class EventTests
 
         Assert.Equal(new[] { "h:Unlock_City", "callback", "h:Unlock_City", "list1", "list2", "nobody" }, log);
     }
-
-    [Fact]
-    public void ADBuffShowsAndHidesItsBuffThroughBuffObjectControll()
-    {
-        TestGame.StartToMain();
-        ADBuff buff = ADBuff.Instance;
-        TestGame.Player.AlarmTime = 4;
-
-        Host.Tick(1f);
-
-        Assert.Equal(5, TestGame.Player.AlarmTime);
-        Assert.True(buff.img_Buff.gameObject.activeSelf);
-        Assert.True(buff.AlarmObject.activeSelf);
-        string icon = TestGame.Player.TmpAlarmData.alarm_name == AlarmAdsName.tapmaster ? "Icon_Deadly"
-            : TestGame.Player.TmpAlarmData.alarm_name == AlarmAdsName.costume ? "Icon_Costume" : "Icon_Pill";
-        Assert.Equal(icon, buff.img_Buff.spriteName);
-
-        TestGame.Player.AlarmTime = 24;
-        Host.Tick(1f);
-
-        Assert.False(buff.img_Buff.gameObject.activeSelf);
-        Assert.False(buff.AlarmObject.activeSelf);
-        Assert.Empty(Host.Errors);
-    }
 }

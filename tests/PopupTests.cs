@@ -50,15 +50,18 @@ public class PopupTests
         Back();
         Assert.False(welcome.activeSelf || TouchController.Instance.isWelcome);
 
-        // A rewarded video locks the back-close (here one closed early) until View_UnityAd, which
-        // counts the watchads mission.
+        // While a video shows, the ad lock keeps back-close from closing. Its closing lifts the
+        // lock, and a watched one (View_UnityAd) counts the watchads mission.
         View(PrefabName.Lobby_Popup_Rate);
-        Heyzap.HZIncentivizedAd.WatchToEnd = false;
-        ADManager2.Instance.ViewVideo(done => { });
+        UIController.isUnityAds = true;
         Back();
         Assert.True(rate.activeSelf);
-        NJUtil.SendGameEvent(GameEventType.View_UnityAd);
+        Heyzap.HZIncentivizedAd.WatchToEnd = false;
+        ADManager2.Instance.ViewVideo(done => { });
         Assert.False(UIController.isUnityAds);
+        Assert.Equal(0, TestGame.Player.curMissionValue);
+        Heyzap.HZIncentivizedAd.WatchToEnd = true;
+        ADManager2.Instance.ViewVideo(done => { });
         Assert.Equal(1, TestGame.Player.curMissionValue);
         Back();
         Assert.False(rate.activeSelf);

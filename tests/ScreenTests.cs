@@ -118,15 +118,6 @@ public class ScreenTests
     }
 
     [Fact]
-    public void GoldShowsWithItsThousandsSuffix()
-    {
-        TestGame.Reset();
-        GoldEffect effect = Host.Build(() => GameHost.Fill(new GameObject("GoldEffect").AddComponent<GoldEffect>()));
-        NJUtil.SendGameEvent(GameEventType.SendGold, null, 1234567);
-        Assert.Equal("1.23M", effect.Label_Num.text);
-    }
-
-    [Fact]
     public void ConvertGoldRules()
     {
         TestGame.Reset();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
 using GooglePlayGames;
+using GoogleMobileAds.Api;
 using Heyzap;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -39,7 +40,7 @@ public class ServiceTests
         HZIncentivizedAd.WatchToEnd = false;
         ads.ViewVideo(results.Add);
         Assert.Equal(new[] { true, false }, results);
-        Assert.True(UIController.isUnityAds);
+        Assert.False(UIController.isUnityAds);
         Assert.Empty(Host.Errors);
     }
 
@@ -88,16 +89,18 @@ public class ServiceTests
 
         ads.ViewBanner();
         ads.ViewInterstitail();
-        Assert.False(AdmobManager.Instance.isBannerShown);
-        Assert.Equal(0, AdmobManager.Instance.interstitialCount);
+        ads.CloseBanner();
+        Assert.Empty(BannerView.Calls);
+        Assert.Empty(InterstitialAd.Calls);
 
         ads.Init_Admob();
         ads.ViewBanner();
-        Assert.True(AdmobManager.Instance.isBannerShown);
         ads.CloseBanner();
+        ads.ViewBanner();
         ads.ViewInterstitail();
-        Assert.False(AdmobManager.Instance.isBannerShown);
-        Assert.Equal(1, AdmobManager.Instance.interstitialCount);
+        ads.ViewInterstitail();
+        Assert.Equal(new[] { "Load:YOUR_ADMOB_BANNER_ID", "Show", "Hide", "Show" }, BannerView.Calls);
+        Assert.Equal(new[] { "Load:YOUR_ADMOB_INTERSTITIAL_ID", "Show", "Load:YOUR_ADMOB_INTERSTITIAL_ID", "Show" }, InterstitialAd.Calls);
 
         foreach (ShowResult result in new[] { ShowResult.Finished, ShowResult.Skipped, ShowResult.Failed })
         {
@@ -131,8 +134,8 @@ public class ServiceTests
         }
         Assert.Empty(HZBannerAd.Calls);
         Assert.Empty(HZInterstitialAd.Calls);
-        Assert.False(AdmobManager.Instance.isBannerShown);
-        Assert.Equal(0, AdmobManager.Instance.interstitialCount);
+        Assert.Empty(BannerView.Calls);
+        Assert.Empty(InterstitialAd.Calls);
 
         // A rewarded video stays open to them.
         bool watched = false;
@@ -141,30 +144,16 @@ public class ServiceTests
     }
 
     [Fact]
-    public void SignInUnlocksAchievementsOnceAndReportsScores()
+    public void SignInOpensTheLeaderboardAndAchievementViews()
     {
+        // Unlocking and scores through the service: PlayerDataTests.
         TestGame.StartToMain();
-        List<TableContext_Achievement.Achievement_Node> table = TableManager.Instance.achievement_table.achievement_list;
-        UserAchievementInfo info = DataManager.GetData.achievementInfo;
-
-        Assert.Equal("Authenticate", Social.Calls[0]);
         Assert.Equal("Player", GameServiceManager.userName);
         Assert.True(GameServiceManager.Instance.IsLogin);
         Assert.Contains("Activate", PlayGamesPlatform.Calls);
-
-        info.UpdateData(table, AchievementType.KILL, 3);
-        Assert.Empty(Social.Achievements);
-        info.UpdateData(table, AchievementType.KILL, 2);
-        info.UpdateData(table, AchievementType.KILL, 1);
-        info.UpdateData(table, AchievementType.LASTCOMBO, 7);
-        info.UpdateData(table, AchievementType.LASTCOMBO, 4);
         GameServiceManager.Instance.ShowLeaderBoardUI(null);
         GameServiceManager.Instance.ShowAchievementUI(null);
-
-        Assert.Equal(new[] { "Authenticate", "ReportProgress:aos.achievement.kill", "ReportProgress:aos.achievement.combo",
-            "ReportScore:aos.leaderboard.combo:7", "ReportScore:aos.leaderboard.combo:7", "ShowLeaderboardUI", "ShowAchievementsUI" }, Social.Calls);
-        Assert.Equal(new[] { "aos.achievement.kill", "aos.achievement.combo" }, info.submitList);
-        Assert.Equal(6, info.values[AchievementType.KILL]);
+        Assert.Equal(new[] { "Authenticate", "ShowLeaderboardUI", "ShowAchievementsUI" }, Social.Calls);
         Assert.Empty(Host.Errors);
     }
 

@@ -15,7 +15,11 @@ public static class TestGame
     public static void Reset()
     {
         Host.Reset();
-        DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        string root = Path.Combine(Path.GetTempPath(), "game-tests");
+        // The previous run's folders go at the first reset.
+        if (DataPath == null && Directory.Exists(root))
+            Directory.Delete(root, true);
+        DataPath = Path.Combine(root, Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", DataPath);
         Environment.SetEnvironmentVariable("GAME_ASSET_SERVER", null);
         typeof(DataManager).GetField("gameData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -32,6 +36,9 @@ public static class TestGame
         UnityEngine.Advertisements.Advertisement.Reset();
         Heyzap.HeyzapAds.Reset();
         AndroidJavaObject.Log.Clear();
+        GooglePlayGames.PlayGamesPlatform.Calls.Clear();
+        GoogleMobileAds.Api.BannerView.Calls.Clear();
+        GoogleMobileAds.Api.InterstitialAd.Calls.Clear();
         GameHost.Register();
     }
 

@@ -192,13 +192,6 @@ public class ToolTests
         MapUI ui = MapScene((ResourceName.Ingame_tile_03, 100), (ResourceName.Ingame_tile_05, 300));
         MapObjectControll map = MapObjectControll.Instance;
         Palette palette = new GameObject("palette").AddComponent<Palette>();
-        Host.RegisterResource("Prefabs/Ingame_tile_05", () =>
-        {
-            GameObject prefab = new GameObject("tile05");
-            new GameObject("Blink").transform.parent = prefab.transform;
-            prefab.AddComponent<TileAction>();
-            return prefab;
-        });
 
         ui.OnTouchTile();
         ui.OnTouchGimmick();
@@ -218,9 +211,8 @@ public class ToolTests
         TileAction[] loaded = map.GetComponentsInChildren<TileAction>();
         Assert.Equal(new[] { "Ingame_tile_03 100", "Ingame_tile_05 300" }, loaded.Select(x => x.m_TileName + " " + x.transform.localPosition.x));
         Assert.Equal(new Vector3(300, 10, 0), loaded[1].transform.localPosition);
-        // Tile 05 comes from its prefab, tile 03 (no prefab) is a blank object with one child.
-        Assert.Equal("Blink", loaded[1].transform.GetChild(0).name);
-        Assert.Equal(1, loaded[0].transform.childCount);
+        // Each tile comes from its prefab.
+        Assert.Equal("Ingame_tile_05(Clone)", loaded[1].name);
 
         // A loaded map runs its test like a placed one.
         ui.OnTouchTestMode();

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    /// <summary>A copy of prefab under parent, at its origin with scale one, on the parent's layer.</summary>
+    /// <summary>A copy of prefab under parent, at its origin with scale one.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = Object.Instantiate(prefab) as GameObject;
@@ -14,7 +14,6 @@ public static class NGUITools
             t.localPosition = Vector3.zero;
             t.localRotation = Quaternion.identity;
             t.localScale = Vector3.one;
-            go.layer = parent.layer;
         }
         return go;
     }

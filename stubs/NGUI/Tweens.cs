@@ -5,17 +5,12 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public float delay;
 
     float elapsed;
-
-    // 0 at the start, 1 at the end.
-    public float tweenFactor { get; private set; }
 
     public void ResetToBeginning()
     {
         elapsed = 0f;
-        tweenFactor = 0f;
         OnUpdate(0f);
     }
 
@@ -24,15 +19,13 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
 
-    /// <summary>Runs while enabled; past delay + duration it applies the end and disables itself.</summary>
+    /// <summary>Runs while enabled, from 0 at the start to 1 at the end; past duration it applies the end and disables itself.</summary>
     protected void Update()
     {
         elapsed += Time.unscaledDeltaTime;
-        if (elapsed < delay)
-            return;
-        tweenFactor = duration > 0f ? Math.Min(1f, (elapsed - delay) / duration) : 1f;
-        OnUpdate(tweenFactor);
-        if (tweenFactor >= 1f)
+        float factor = duration > 0f ? Math.Min(1f, elapsed / duration) : 1f;
+        OnUpdate(factor);
+        if (factor >= 1f)
             enabled = false;
     }
 
@@ -64,7 +57,7 @@ public class TweenRotation : UITweener
 public class SpringPanel : MonoBehaviour
 {
     public Vector3 target;
-    public float strength = 10f;
+    const float strength = 10f;
 
     /// <summary>Springs localPosition toward target; within 0.1 it snaps there and disables itself.</summary>
     void Update()

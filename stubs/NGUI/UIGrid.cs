@@ -1,33 +1,20 @@
-// Stand-in for NGUI's UIGrid: Reposition lays the active children out in cells.
+// Stand-in for NGUI's UIGrid: Reposition lays the active children out in a column of 200-unit cells.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
+    const float cellHeight = 200f;
 
-    public Arrangement arrangement = Arrangement.Vertical;
-    public int maxPerLine;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-
-    /// <summary>Child order; a line (a column when vertical) wraps after maxPerLine cells when it is above 0. Keeps each child's z.</summary>
+    /// <summary>Child order, one cell down per active child; keeps each child's x and z.</summary>
     public virtual void Reposition()
     {
-        int x = 0, y = 0;
+        int y = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
             if (!t.gameObject.activeSelf)
                 continue;
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            t.localPosition = new Vector3(0f, -cellHeight * y++, t.localPosition.z);
         }
     }
 }

@@ -3,16 +3,13 @@ namespace SocialConnector
 {
     public static class SocialConnector
     {
-        // What the last Share call handed to the share sheet, and how many shares were made.
-        public static string LastText, LastUrl, LastTextureUrl;
-        public static int ShareCount;
+        // What the last Share call handed to the share sheet.
+        public static string LastText, LastTextureUrl;
 
         public static void Share(string text, string url, string textureUrl)
         {
             LastText = text;
-            LastUrl = url;
             LastTextureUrl = textureUrl;
-            ShareCount++;
         }
     }
 }

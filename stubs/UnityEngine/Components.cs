@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
         /// <summary>Stand-in extra: forces passed to AddForce.</summary>
         public readonly List<Vector3> Forces = new List<Vector3>();
         public void AddForce(Vector3 force) { Forces.Add(force); }
@@ -62,7 +61,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
     }
 
     public class ParticleSystem : Component
@@ -88,8 +86,7 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public bool isPlaying { get; private set; }
         /// <summary>Stand-in extra: how many times Play was called.</summary>
-        public int PlayCount { get; private set; }
-        public void Play() { isPlaying = true; PlayCount++; }
+        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }
 

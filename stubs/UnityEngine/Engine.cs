@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float time => (float)(inFixed ? fixedNow : now);
         public static float deltaTime => inFixed ? fixedDeltaTime : delta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float realtimeSinceStartup => (float)realtime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
@@ -49,8 +48,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; }
         /// <summary>Stand-in extras: URLs passed to OpenURL, and whether Quit was called.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static bool QuitRequested { get; private set; }
-
         /// <summary>GAME_PERSISTENT_DATA_PATH, else a folder under the temp directory (created).</summary>
         public static string persistentDataPath
         {
@@ -64,14 +61,12 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { OpenedUrls.Add(url); }
-        public static void Quit() { QuitRequested = true; Host.ApplicationQuit(); }
-
         static Application() { Reset(); }
         internal static void Reset()
         {
             targetFrameRate = -1; platform = RuntimePlatform.LinuxPlayer; isMobilePlatform = false;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; systemLanguage = SystemLanguage.English;
-            OpenedUrls.Clear(); QuitRequested = false;
+            OpenedUrls.Clear();
             Screen.width = 1280; Screen.height = 720;
         }
     }
@@ -91,9 +86,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { if (Host.Verbose) Console.WriteLine(message); }
-        public static void LogWarning(object message) { if (Host.Verbose) Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { if (Host.Verbose) Console.WriteLine("Error: " + message); }
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     /// <summary>Kept in playerprefs.json under Application.persistentDataPath; written on every change.</summary>
@@ -137,8 +130,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { var s = S; s.ints.Clear(); s.floats.Clear(); s.strings.Clear(); Save(); }
         public static void Save() { var s = S; File.WriteAllText(file, JsonSerializer.Serialize(s, options)); }
     }
 
@@ -209,8 +200,4 @@ namespace UnityEngine.SceneManagement
             return op;
         }
     }
-}
-
-namespace UnityEngine.Events
-{
 }
