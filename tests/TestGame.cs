@@ -15,8 +15,8 @@ public static class TestGame
     public static void Reset()
     {
         Host.Reset();
-        string root = Path.Combine(Path.GetTempPath(), "game-tests");
-        // The previous run's folders go at the first reset.
+        // Each test process has its own folder, so runs at once don't meet; its earlier folders go at the first reset.
+        string root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
         if (DataPath == null && Directory.Exists(root))
             Directory.Delete(root, true);
         DataPath = Path.Combine(root, Guid.NewGuid().ToString("N"));
