@@ -132,12 +132,9 @@ public class RoundTests
         Rigidbody rigidbody = body.GetComponent<Rigidbody>();
         Assert.False(rigidbody.isKinematic);
         Assert.Single(rigidbody.Forces);
-        // The physics engine's part: the flung body falls below the street.
-        body.transform.localPosition = new Vector3(0, -400, 0);
-        Host.Tick(0.1f);
-        // Recycled past the last bystander of the ring, walking in again.
+        // Gravity pulls the flung body below the street; it is recycled past the last bystander of the ring, walking in again.
+        Assert.True(GameHost.RunUntil(() => body.State == CharaState.Ready, 2f));
         Assert.True(body.gameObject.activeInHierarchy);
-        Assert.Equal(CharaState.Ready, body.State);
         Assert.True(npc.transform.localPosition.x > x + 5000);
         // Nothing after game over.
         GameController.Instance.SetState(GameController.InGameState.GameOver);

@@ -43,14 +43,23 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records what is asked (no physics simulation).</summary>
+    /// <summary>Records forces (not simulated); a non-kinematic body with gravity falls in the fixed step.</summary>
     public class Rigidbody : Component
     {
+        Vector3 velocity;
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         /// <summary>Stand-in extra: forces passed to AddForce.</summary>
         public readonly List<Vector3> Forces = new List<Vector3>();
         public void AddForce(Vector3 force) { Forces.Add(force); }
+
+        // Unity's default gravity, -9.81 world units a second squared; the scene's scale turns it into local units.
+        internal void Fall(float step)
+        {
+            if (isKinematic || !useGravity) { velocity = Vector3.zero; return; }
+            velocity += new Vector3(0, -9.81f, 0) * step;
+            transform.position += velocity * step;
+        }
     }
 
     public class Collider : Component

@@ -114,6 +114,7 @@ namespace UnityEngine
             {
                 Time.fixedNow += Time.fixedDeltaTime;
                 foreach (var c in Live()) if (c.on && c.started) Send(c, "FixedUpdate");
+                foreach (var body in Live().OfType<Rigidbody>()) body.Fall(Time.fixedDeltaTime);
             }
             Time.inFixed = false;
             foreach (var c in Live()) if (c.on && c.started) Send(c, "Update");
