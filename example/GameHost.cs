@@ -28,6 +28,7 @@ public static class GameHost
             Host.RegisterResource("Prefabs/npc" + i, () => Blank<Spine.Unity.SkeletonAnimation>("npc"));
         Host.RegisterResource("Prefabs/BGObject", BGObject);
         Host.RegisterResource("Prefabs/EffectCoin", () => Blank<EffectCoin>("EffectCoin"));
+        Host.RegisterResource("Prefabs/EffectHappyPoint", () => Blank<EffectHappyPoint>("EffectHappyPoint").AddComponent<UIPanel>().gameObject);
         // The map tool's tiles: the first child is the part a blinking tile hides.
         foreach (ResourceName tile in Enum.GetValues(typeof(ResourceName)))
         {
@@ -328,11 +329,27 @@ public static class GameHost
                 taps++;
             }
             return InGame_Result.inst != null && InGame_Result.inst.gameObject.activeInHierarchy
-                || UIController.GetUIObject(PrefabName.Popup_AD) != null || UIController.GetUIObject(PrefabName.InGame_Popup_LostPoop) != null
-                || UIController.GetUIObject(PrefabName.Lobby_Popup_Rate) != null;
+                || UnityEngine.Object.FindObjectsOfType<Popup_AD>().Length + UnityEngine.Object.FindObjectsOfType<InGame_Popup_LostPoop>().Length
+                + UnityEngine.Object.FindObjectsOfType<Lobby_Popup_Rate>().Length > 0;
         }, 120f);
         if (log != null)
             log(string.Format("taps {0}, bystanders hit {1}, score {2}, victory {3}", taps, hits, BGManager.Instance.m_ScoreInt, DataManager.GetData.commonInfo.isVictory));
         return ended;
+    }
+
+    /// <summary>
+    /// From a round's end back to the lobby by the windows' buttons: the save offer is given up,
+    /// the VIP offer or rate request closed, then the result. Returns whether the lobby is back.
+    /// </summary>
+    public static bool BackToLobby()
+    {
+        foreach (InGame_Popup_LostPoop save in UnityEngine.Object.FindObjectsOfType<InGame_Popup_LostPoop>())
+            save.OnClickButton_GiveUp();
+        foreach (Popup_AD offer in UnityEngine.Object.FindObjectsOfType<Popup_AD>())
+            offer.OnClickButton_Close();
+        foreach (Lobby_Popup_Rate rate in UnityEngine.Object.FindObjectsOfType<Lobby_Popup_Rate>())
+            rate.OnClickButton_Close();
+        InGame_Result.inst.OnClickButton_Close();
+        return RunUntil(() => TouchController.Instance.isLobby && GameController.Instance.m_currentState == GameController.InGameState.None, 5f);
     }
 }

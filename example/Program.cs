@@ -1,5 +1,6 @@
 // The start: plays Unity's part (the scenes, prefabs and player loop), runs the title scene up to
-// MainScene, then plays one round by tapping as the buttons do, and prints what happened.
+// MainScene, then plays two rounds (a good one, then a weak one) by tapping as the buttons do, goes
+// back to the lobby after each, and prints what happened.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,10 +22,14 @@ public static class Program
         Console.WriteLine("city: {0}, minimum score {1}, coins {2}", player.GET_CityName(), player.GetMinScoreCurrentCityTable(), player.coin);
 
         new GameObject("EventLog").AddComponent<EventLog>();
-        GameHost.PlayRound(0.97f, Console.WriteLine);
-        Host.Tick(2f);
-        Console.WriteLine("result: {0}, score {1}, best {2}, coins {3}, happy points {4}", player.isVictory ? "clear" : "fail",
-            player.GetLastScore(), player.highScore, player.coin, player.curHappyPoint);
+        foreach (float tapAt in new[] { 0.97f, 0.3f })
+        {
+            GameHost.PlayRound(tapAt, Console.WriteLine);
+            Host.Tick(2f);
+            Console.WriteLine("result: {0}, score {1}, best {2}, coins {3}, happy points {4}", player.isVictory ? "clear" : "fail",
+                player.GetLastScore(), player.highScore, player.coin, player.curHappyPoint);
+            Console.WriteLine("back in the lobby: {0}", GameHost.BackToLobby());
+        }
         // Leaving the program quits the application, which saves the progress for the next start.
         Host.ApplicationQuit();
         return 0;

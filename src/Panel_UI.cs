@@ -368,6 +368,7 @@ public class Panel_UI : UIMaster
     void SetLobbyUI()
     {
         uiScore.SetActive(false);
+        uiBonus.SetActive(false);
         uiMinScore.gameObject.SetActive(false);
         Label_Level.text = NJUtil.GetLevel();
 

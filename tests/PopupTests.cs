@@ -49,6 +49,10 @@ public class PopupTests
         Assert.True(welcome.activeSelf && TouchController.Instance.isWelcome);
         Back();
         Assert.False(welcome.activeSelf || TouchController.Instance.isWelcome);
+        // The VIP offer opened in the lobby just closes.
+        GameObject vip = View(PrefabName.Popup_AD);
+        vip.GetComponent<Popup_AD>().OnClickButton_Close();
+        Assert.False(vip.activeSelf || InGame_Result.inst);
 
         // While a video shows, the ad lock keeps back-close from closing. Its closing lifts the
         // lock, and a watched one (View_UnityAd) counts the watchads mission.
@@ -117,6 +121,28 @@ public class PopupTests
         Back();
         Assert.False(reward.activeSelf);
         Assert.True(rate.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Theory]
+    [InlineData(true, true, 10)]
+    [InlineData(true, false, 0)]
+    [InlineData(false, true, 0)]
+    public void SaveOfferKeepsTheFoodOnlyForAWatchedVideoThenTheResultFollows(bool save, bool watched, int food)
+    {
+        TestGame.StartToMain();
+        TestGame.Player.UpdateCityFood(10);
+        Assert.True(GameHost.PlayRound(0.3f, null));
+        InGame_Popup_LostPoop offer = UIController.GetUIObject(PrefabName.InGame_Popup_LostPoop).GetComponent<InGame_Popup_LostPoop>();
+        Heyzap.HZIncentivizedAd.WatchToEnd = watched;
+        if (save)
+            offer.OnClickButton_Save();
+        else
+            offer.OnClickButton_GiveUp();
+
+        Assert.Equal(food, TestGame.Player.GET_curCityFood());
+        Assert.False(offer.gameObject.activeSelf);
+        Assert.True(InGame_Result.inst.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
     }
 

@@ -47,7 +47,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void GoodTapsClearTheRoundSaveTheScoreAndOpenTheResult()
+    public void GoodTapsClearTheRoundAndOpenTheResultWhoseCloseLeadsToAWeakRoundThatFails()
     {
         TestGame.StartToMain();
         Heard heard = Heard.Listen(GameEventType.LobbyToIngame, GameEventType.GameStart, GameEventType.TouchGaugeEvent,
@@ -73,6 +73,30 @@ public class RoundTests
         Assert.Equal(score, player.GetLastScore());
         Assert.Equal(score, player.highScore);
         Assert.Equal(1, player.InGamePlaySuccNum);
+        // Flung bystanders fall and come back, so more are hit than the ring holds.
+        Assert.True(DataManager.GetData.achievementInfo.values[AchievementType.KILL] > CharacterManager.Instance.maxNPCNum);
+        // The result shows the level, the score and the best; the happy point flies to the level and goes.
+        InGame_Result result = InGame_Result.inst;
+        Assert.Equal((player.CurPositionIndex + 1).ToString(), result.Label_Lv.text);
+        Assert.Equal(score.ToString("#,0"), result.Label_Score.text);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<EffectHappyPoint>());
+        Host.Tick(2f);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<EffectHappyPoint>());
+
+        result.OnClickButton_Close();
+        Host.Tick(1f);
+        Assert.True(TouchController.Instance.isLobby && Panel_UI.inst.m_Lobby.activeSelf);
+        Assert.False(Panel_UI.inst.uiBonus.activeSelf);
+        // A weak round builds its own score and fails; the best stays.
+        Assert.True(GameHost.PlayRound(0.3f, null));
+        Assert.False(player.isVictory);
+        Assert.InRange(player.GetLastScore(), 1, player.GetMinScoreCurrentCityTable() - 1);
+        Assert.Equal(player.GetLastScore().ToString("#,0"), result.Label_Score.text);
+        Assert.Equal(score.ToString("#,0"), result.Label_BestScore.text);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<EffectHappyPoint>());
+        result.OnClickButton_Close();
+        Host.Tick(1f);
+        Assert.True(TouchController.Instance.isLobby && Panel_UI.inst.m_Lobby.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
@@ -103,6 +127,8 @@ public class RoundTests
         Assert.Equal(new object[] { opened }, heard.Of(GameEventType.View_UI));
         Assert.Equal(food >= 10 ? food : 0, player.GET_curCityFood());
         Assert.Equal(food < 10, File.Exists(shot));
+        // Each window's own button goes on to the result, whose close brings the lobby back.
+        Assert.True(GameHost.BackToLobby());
         Assert.Empty(Host.Errors);
     }
 
