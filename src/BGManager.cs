@@ -164,6 +164,7 @@ public class BGManager : EventSingleton<BGManager> {
         _MaxTouch = DataManager.GetData.commonInfo.citiesColon[curCityIndex];
 
         m_Score = 0f;
+        DataManager.GetData.commonInfo.roundCoin = 0;
     }
 
     private void CreateBG()

@@ -41,6 +41,8 @@ public class UserCommonInfo
     public int curHappyPoint;
     public int CurPositionIndex;
     public double coin;
+    // Coins the bystanders of the current or last round paid.
+    public int roundCoin;
 
     // Rounds
     public int GamePlayNum;
@@ -198,10 +200,12 @@ public class UserCommonInfo
 
     #region Gold
     public void UpdateCoin(double gold) { coin += gold; }
-    public void InGameAddCoin(int gold) { coin += gold; }
+    public void InGameAddCoin(int gold) { coin += gold; roundCoin += gold; }
 
     public double GET_CityGold(int cityIndex) { return GetCityTable(cityIndex).get_gold; }
     public double GET_PlusGoldValue() { return isSubscription ? 2 : 1; }
+    /// <summary>The hourly gold of every owned city.</summary>
+    public double GET_HourGold() { return haveCityList.Sum(i => GET_CityGold(i)) * GET_PlusGoldValue(); }
 
     /// <summary>
     /// Gold earned since GameEndTime: the hours away (fractional) up to the position's max_time, at the hourly
@@ -211,8 +215,7 @@ public class UserCommonInfo
     {
         var pos = Tables.position_table.position[CurPositionIndex];
         double hours = Math.Min((NJUtil.GetTime() - GameEndTime).TotalHours, pos.max_time);
-        double perHour = haveCityList.Sum(i => GET_CityGold(i)) * GET_PlusGoldValue();
-        return Math.Floor(Math.Min(hours * perHour, pos.max_gold));
+        return Math.Floor(Math.Min(hours * GET_HourGold(), pos.max_gold));
     }
     #endregion
 

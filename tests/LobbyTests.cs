@@ -282,7 +282,10 @@ public class LobbyTests
         Assert.Equal(ImportantCallType.BUY_DRESS, call.callType);
         Assert.Equal("Icon_Shop_Closet_001", call.iconName);
 
-        TestGame.Player.Take_Cloth(TestGame.Player.GET_ClothData(1));
+        // OK after a watched video takes the dress the call named.
+        call.OnClickButton_OK();
+        Assert.Same(TestGame.Player.GET_ClothData(1), TestGame.Player.haveClothList.Single());
+        Assert.False(call.gameObject.activeSelf);
         first.SetUI();
         Assert.False(first.Button_Closet.GetComponent<BoxCollider>().enabled || first.img_New.activeSelf);
 

@@ -174,6 +174,29 @@ public class PopupTests
     }
 
     [Fact]
+    public void RewardBoxIncomePaysFiveHoursOfTheCitiesGoldAfterAWatchedVideo()
+    {
+        TestGame.StartToMain();
+        UserCommonInfo player = TestGame.Player;
+        player.LastRewardType = 1;
+        NJUtil.SendGameEvent(GameEventType.GameEnd);
+        Host.Tick(1.2f);
+        InGame_Popup_ImportCall call = OpenBox();
+        Assert.Equal(ImportantCallType.INCOME5, call.callType);
+        double coins = player.coin;
+
+        Heyzap.HZIncentivizedAd.WatchToEnd = false;
+        call.OnClickButton_OK();
+        Assert.Equal(coins, player.coin);
+        Assert.True(call.gameObject.activeSelf);
+        Heyzap.HZIncentivizedAd.WatchToEnd = true;
+        call.OnClickButton_OK();
+        Assert.Equal(coins + 5 * player.GetCurrCityTable().get_gold, player.coin);
+        Assert.False(call.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void RewardBoxCyclesThePoolsUnlessACostumeIsDue()
     {
         TestGame.StartToMain();
