@@ -201,16 +201,8 @@ public class ADManager2 : MonoBehaviour
             return;
         }
 
-        // Set even when Heyzap is not initialised and the call fails.
+        // Set even when Heyzap is not initialised; the failed call lifts it again.
         UIController.isUnityAds = true;
-
-        if (heyzapObject.isInit == false)
-        {
-            callback(false);
-            return;
-        }
-
-		DebugPanel.Log("## IncentivizedAd SHOW");
 
         // The video has closed: a watched one is announced as View_UnityAd (the mission counts it and
         // the ad lock lifts); an unwatched one only lifts the lock.
@@ -223,6 +215,14 @@ public class ADManager2 : MonoBehaviour
                 UIController.isUnityAds = false;
             reply(watched);
         };
+
+        if (heyzapObject.isInit == false)
+        {
+            callback(false);
+            return;
+        }
+
+		DebugPanel.Log("## IncentivizedAd SHOW");
 
         // Both listeners capture the same callback variable and null it after reporting. If the
         // network and display listeners both fire, the caller still gets only the first true or
@@ -260,7 +260,7 @@ public class ADManager2 : MonoBehaviour
 					callback = null;
 				}
 
-				if(adState == HZIncentivizedAd.AdState.INCENTIVIZED_RESULT_INCOMPLETE)
+				if(adState == HZIncentivizedAd.AdState.INCENTIVIZED_RESULT_INCOMPLETE || adState == HZIncentivizedAd.AdState.FAILED)
 				{	
 					if(callback != null)
 						callback(false);

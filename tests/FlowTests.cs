@@ -123,6 +123,27 @@ public class FlowTests
     }
 
     [Fact]
+    public void AFailedVideoLiftsTheAdLockSoBackCloseAndTheWelcomeBackWorkAgain()
+    {
+        TestGame.StartToMain();
+        Lobby_Popup_Welcome popup = Welcome();
+        Heyzap.HZIncentivizedAd.Available = false;
+        popup.OnClickButton_Double();
+        TouchController.Instance.Touch_Close();
+        Assert.False(popup.gameObject.activeSelf);
+
+        TestGame.Player.GameEndTime = NJUtil.GetTime().AddMinutes(-90);
+        Host.ApplicationPause(false);
+        Assert.True(popup.gameObject.activeSelf);
+        // Heyzap not initialised: the same.
+        ADManager2.Instance.heyzapObject.isInit = false;
+        popup.OnClickButton_Double();
+        TouchController.Instance.Touch_Close();
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void StateManagerAnnouncesItsStatesAndCloseSkinReturnsToTheStateBefore()
     {
         TestGame.Reset();
