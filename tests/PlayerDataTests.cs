@@ -189,7 +189,7 @@ public class PlayerDataTests
         a.UpdateData(list, AchievementType.LASTCOMBO, 4);
         a.UpdateData(list, AchievementType.LASTCOMBO, 2);
         Assert.Contains("aos.achievement.combo", Social.Achievements);
-        Assert.Equal("ReportScore:aos.leaderboard.combo:4", Social.Calls.Last());
+        Assert.Equal("ReportScore:YOUR_LEADERBOARD_ID:4", Social.Calls.Last());
 
         // MAXBOOST keeps the best: 9 then 3 stays below 10.
         a.UpdateData(list, AchievementType.MAXBOOST, 9);

@@ -11,8 +11,6 @@ using Xunit;
 
 public class ServiceTests
 {
-    const string Board = "YOUR_LEADERBOARD_ID";
-
     class Tooltips : GameEventHandler
     {
         public List<string> Texts = new List<string>();
@@ -194,20 +192,21 @@ public class ServiceTests
     {
         TestGame.StartToMain();
         UI_Trophy trophy = UI_Trophy.inst;
-        trophy.uiEffect.gameObject.SetActive(false);
-        Social.AddScore(Board, "rival", 900);
-        Social.AddScore(Board, "player-1", 500);
-
-        // The return to the lobby refreshes the rank half a second later.
-        NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Host.Tick(0.6f);
-        Assert.Equal(2, trophy.rank);
-        Assert.Equal("2", trophy.uiNumber.text);
-        Assert.True(trophy.uiTrophyGold.activeSelf);
-        Assert.True(trophy.uiEffect.gameObject.activeSelf);
+        // A round reports its combo; the return to the lobby refreshes the rank half a second later.
+        for (int round = 0; round < 2; round++)
+        {
+            trophy.uiEffect.gameObject.SetActive(false);
+            Assert.True(GameHost.PlayRound(0.97f, null));
+            NJUtil.SendGameEvent(GameEventType.Close_UI, null, PrefabName.InGame_Result);
+            Host.Tick(0.6f);
+            Assert.Equal(1, trophy.rank);
+            Assert.Equal("1", trophy.uiNumber.text);
+            Assert.True(trophy.uiTrophyCrown.activeSelf);
+            Assert.Equal(round == 0, trophy.uiEffect.gameObject.activeSelf);
+        }
 
         GameObject[] tiers = { trophy.uiTrophyCrown, trophy.uiTrophyGold, trophy.uiTrophySilver, trophy.uiTrophyBronze };
-        foreach (var (rank, tier, effect) in new[] { (10, 1, false), (1, 0, true), (100, 2, true), (5000, 3, true), (101, 3, false) })
+        foreach (var (rank, tier, effect) in new[] { (10, 1, true), (100, 2, true), (5000, 3, true), (101, 3, false) })
         {
             trophy.uiEffect.gameObject.SetActive(false);
             trophy.rank = rank;
