@@ -1,4 +1,4 @@
-// The host's part: what Unity's editor assets would hold (the two scenes, the prefabs the scripts load,
+// The host's part: what Unity's editor assets would hold (the scenes, the prefabs the scripts load,
 // the inspector values and the animation events), registered with the engine stand-in.
 using System;
 using System.Collections;
@@ -17,6 +17,7 @@ public static class GameHost
     {
         Host.RegisterScene("TitleScene", BuildTitle);
         Host.RegisterScene("MainScene", BuildMain);
+        Host.RegisterScene("MapTool", BuildMapTool);
 
         foreach (PrefabName window in Enum.GetValues(typeof(PrefabName)))
         {
@@ -36,7 +37,7 @@ public static class GameHost
             {
                 GameObject go = new GameObject(name);
                 Child(go, "Sprite");
-                go.AddComponent<TileAction>();
+                go.AddComponent<TileAction>().m_TileName = tile;
                 return go;
             });
         }
@@ -132,6 +133,15 @@ public static class GameHost
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<UICamera>();
+    }
+
+    /// <summary>The map tool: its toolbar with the palette's box, the map, and the test player's data and state.</summary>
+    static void BuildMapTool()
+    {
+        Fill(new GameObject("MapUI").AddComponent<MapUI>()).ScrollBox.AddComponent<MapToolBox>();
+        new GameObject("MapObjectControll").AddComponent<MapObjectControll>();
+        new GameObject("MapPlayerData").AddComponent<MapPlayerData>();
+        new GameObject("MapPlayerControll").AddComponent<MapPlayerControll>();
     }
 
     static void Ads(string name)

@@ -1,14 +1,17 @@
 // The start: plays Unity's part (the scenes, prefabs and player loop), runs the title scene up to
 // MainScene, then plays one round by tapping as the buttons do, and prints what happened.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    public static int Main()
+    public static int Main(string[] args)
     {
         GameHost.Register();
+        if (args.Length > 0 && args[0] == "maptool")
+            return MapTool();
         if (!GameHost.StartGame())
         {
             Console.WriteLine("the game stayed on the title: the asset list could not be read");
@@ -28,6 +31,37 @@ public static class Program
         // Leaving the program quits the application, which saves the progress for the next start.
         Host.ApplicationQuit();
         return 0;
+    }
+
+    /// <summary>The map tool: places two tiles from the tile palette, runs test mode, saves, reloads and prints the map.</summary>
+    static int MapTool()
+    {
+        Host.LoadScene("MapTool");
+        MapUI ui = MapUI.Instance;
+        ui.OnTouchTile();
+        MapToolBox box = ui.ScrollBox.GetComponent<MapToolBox>();
+        Console.WriteLine("tile palette: {0}", string.Join(", ", box.items.Select(prefab => prefab.name)));
+        box.OnTouchItem(0);
+        // The blinking tile, dragged to the right.
+        box.OnTouchItem(2).transform.localPosition = new Vector3(300, 0, 0);
+        ui.OnTouchTile();
+        Host.Frame();
+        PrintTiles("placed");
+        ui.OnTouchTestMode();
+        Host.Tick(1.5f);
+        PrintTiles("test mode, 1.5 s");
+        ui.OnTouchTestMode();
+        ui.OnTouchSave();
+        ui.OnTouchLoad();
+        Host.Frame();
+        PrintTiles("saved and reloaded");
+        return 0;
+    }
+
+    static void PrintTiles(string when)
+    {
+        Console.WriteLine("{0}: {1}", when, string.Join(", ", MapObjectControll.Instance.GetComponentsInChildren<TileAction>().Select(tile =>
+            string.Format("{0} at x {1:0}{2}", tile.m_TileName, tile.transform.localPosition.x, tile.transform.GetChild(0).gameObject.activeSelf ? "" : " (hidden)"))));
     }
 
     /// <summary>Prints the round's announcements as they go out.</summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -6,13 +5,6 @@ using Xunit;
 
 public class ToolTests
 {
-    class Palette : GameEventHandler
-    {
-        public List<ToolType> Shown = new List<ToolType>();
-        void Awake() { RegisterGameEvent(GameEventType.SetToolItem); }
-        public override void HandleGameEvent(GameEvent ge) { Shown.Add(ge.ReadEnum<ToolType>()); }
-    }
-
     [Fact]
     public void FailedRoundScreenshotIsSharedWithTheScoreAndReadBack()
     {
@@ -112,28 +104,15 @@ public class ToolTests
         Assert.Equal(text, NJUtil.DecryptString(secret, "pass"));
     }
 
-    static TileAction Tile(Transform map, ResourceName name, float x)
-    {
-        GameObject go = new GameObject(name.ToString());
-        go.transform.parent = map;
-        new GameObject("Sprite").transform.parent = go.transform;
-        go.transform.localPosition = new Vector3(x, 10, 0);
-        TileAction tile = go.AddComponent<TileAction>();
-        tile.m_TileName = name;
-        tile.m_ToolType = ToolType.Tool_Tile;
-        return tile;
-    }
-
+    /// <summary>The MapTool scene with tiles placed from the tile palette (it lists every tile in order) and dragged to x.</summary>
     static MapUI MapScene(params (ResourceName, float)[] tiles)
     {
-        MapUI ui = Host.Build(() =>
-        {
-            Transform map = new GameObject("Map").AddComponent<MapObjectControll>().transform;
-            new GameObject("MapPlayerData").AddComponent<MapPlayerData>();
-            foreach (var (name, x) in tiles)
-                Tile(map, name, x);
-            return GameHost.Fill(new GameObject("MapUI").AddComponent<MapUI>());
-        });
+        Host.LoadScene("MapTool");
+        MapUI ui = MapUI.Instance;
+        ui.OnTouchTile();
+        foreach (var (name, x) in tiles)
+            ui.ScrollBox.GetComponent<MapToolBox>().OnTouchItem((int)name).transform.localPosition = new Vector3(x, 10, 0);
+        ui.OnTouchTile();
         // One physics step a frame.
         Time.fixedDeltaTime = Host.FrameTime;
         Host.Frame();
@@ -186,25 +165,24 @@ public class ToolTests
     }
 
     [Fact]
-    public void MapPalettesSaveLoadAndReset()
+    public void MapPalettesListTheirTilesAndTheMapSavesLoadsAndResets()
     {
         TestGame.Reset();
         MapUI ui = MapScene((ResourceName.Ingame_tile_03, 100), (ResourceName.Ingame_tile_05, 300));
         MapObjectControll map = MapObjectControll.Instance;
-        Palette palette = new GameObject("palette").AddComponent<Palette>();
-
-        ui.OnTouchTile();
+        MapToolBox box = ui.ScrollBox.GetComponent<MapToolBox>();
+        Assert.Equal(new[] { "Ingame_tile_03", "Ingame_tile_04", "Ingame_tile_05" }, box.items.Select(x => x.name));
+        // The host has tiles only: the other palettes are empty.
         ui.OnTouchGimmick();
-        ui.OnTouchItem();
-        ui.OnTouchNPC();
-        Assert.Equal(new[] { ToolType.Tool_Tile, ToolType.Tool_Gimmick, ToolType.Tool_Item, ToolType.Tool_NPC }, palette.Shown);
         Assert.True(ui.ScrollBox.activeSelf);
-        ui.OnTouchTile();
+        Assert.Empty(box.items);
+        ui.OnTouchGimmick();
         Assert.False(ui.ScrollBox.activeSelf);
 
         ui.OnTouchSave();
         map.GetComponentsInChildren<TileAction>()[0].transform.localPosition = Vector3.zero;
-        Tile(map.transform, ResourceName.Ingame_tile_04, 50);
+        ui.OnTouchTile();
+        box.OnTouchItem(1);
         ui.OnTouchLoad();
         Host.Frame();
 
