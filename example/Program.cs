@@ -1,6 +1,6 @@
 // The start: plays Unity's part (the scenes, prefabs and player loop), runs the title scene up to
 // MainScene, then plays two rounds (a good one, then a weak one) by tapping as the buttons do, goes
-// back to the lobby after each, and prints what happened.
+// back to the lobby after each, and prints what happened. With `maptool` it runs the map tool's scene instead.
 using System;
 using System.Linq;
 using UnityEngine;
