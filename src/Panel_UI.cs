@@ -111,6 +111,7 @@ public class Panel_UI : UIMaster
 
         // 로비 UI 는 동작하는 방식이 다르기에 시작하면서 바로 설정해 줌.
         SetLobbyUI();
+        NJUtil.SendGameEvent(GameEventType.Load_Lobby);
     }
 
     void Update()

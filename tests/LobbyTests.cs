@@ -343,21 +343,19 @@ public class LobbyTests
         Host.Tick(1.1f);
         Assert.Equal(264f, drone.localPosition.x);
 
-        // The frame shows after 3 ended plays and no tutorial.
-        Frame_AD frame = Find<Frame_AD>();
-        NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
+        // A new player's lobby hides the frame; it shows after 3 ended plays and no tutorial.
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         player.InGamePlayEndNum = 3;
         player.isLobby2Tutorial = true;
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         player.isLobby2Tutorial = false;
         TutorialManager2.Instance.StartTutorial();
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         TutorialManager2.Instance.ResetState();
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.True(frame.gameObject.activeSelf);
+        Frame_AD frame = Find<Frame_AD>();
 
         TableContext_Games.Games_Node game = TableManager.Instance.games_table.games.Find(g => g.image == frame.img_Ad.spriteName);
         frame.OnClickButton_Frame();
