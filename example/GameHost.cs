@@ -28,6 +28,7 @@ public static class GameHost
             Host.RegisterResource("Prefabs/npc" + i, () => Blank<Spine.Unity.SkeletonAnimation>("npc"));
         Host.RegisterResource("Prefabs/BGObject", BGObject);
         Host.RegisterResource("Prefabs/EffectCoin", () => Blank<EffectCoin>("EffectCoin"));
+        Host.RegisterResource("Prefabs/InteriorEffect", () => Blank<InteriorEffect>("InteriorEffect"));
         // The map tool's tiles: the first child is the part a blinking tile hides.
         foreach (ResourceName tile in Enum.GetValues(typeof(ResourceName)))
         {

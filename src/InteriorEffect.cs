@@ -84,6 +84,8 @@ public class InteriorEffect : MonoBehaviour
                 break;
         }
 
+        // The landing effect reads type, int x, float y, in that order.
+        NJUtil.SendGameEvent(GameEventType.InteriorEffect, null, Reward_Node.type, (int)p3.x, p3.y);
         gameObject.SetActive(false);
 
         NGUITools.Destroy(gameObject);

@@ -124,6 +124,9 @@ public class UI_LobbyUI : GameEventHandler
                         // isFirst is true only here, so the highlight effect plays only for a
                         // mission reward and never on a slot pick or on SetUI.
                         ChangeInterior(_reward.type, _reward.name, true);
+                        // The menu and slot badges mark the reward; its picture flies off to land.
+                        InteriorManager.newInterior = _reward;
+                        NGUITools.AddChild(gameObject, Resources.Load("Prefabs/InteriorEffect") as GameObject);
                     }
                 }
                 break;

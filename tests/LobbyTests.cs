@@ -98,29 +98,28 @@ public class LobbyTests
         UI_LobbyUI room = Find<UI_LobbyUI>();
         NJUtil.SendGameEvent(GameEventType.View_UnityAd);
 
-        // The reward's picture flies off and is gone within a second.
-        InteriorEffect picture = Host.Build(() => GameHost.Fill(new GameObject("InteriorEffect").AddComponent<InteriorEffect>()));
+        // The reward's picture flies off; where it lands, its effect shows and the next mission (a combo of 3) is set.
+        InteriorEffect picture = Find<InteriorEffect>();
+        GameObject effect = Find<InteriorAfterEffect>().EffectList[(int)InteriorType.Background];
         Host.Frame();
         Assert.Equal("interior_background_02", picture.sprite_interior.spriteName);
+        NJUtil.SendGameEvent(GameEventType.Combo, null, 3);
+        Assert.False(effect.activeSelf || room.DeskList[1].activeSelf);
         Host.Tick(1f);
-        Assert.True(picture == null);
-
-        // Its landing effect shows where it is told and sets the next mission (a combo of 3).
-        GameObject effect = Find<InteriorAfterEffect>().EffectList[(int)InteriorType.Background];
-        NJUtil.SendGameEvent(GameEventType.InteriorEffect, null, InteriorType.Background, 10, 20f);
-        Assert.True(effect.activeSelf);
-        Assert.Equal(10f, effect.transform.localPosition.x);
-        Assert.Equal(20f, effect.transform.localPosition.y);
+        Assert.True(picture == null && effect.activeSelf);
+        Assert.Equal(new Vector3(-514, -208, 0), effect.transform.localPosition);
         NJUtil.SendGameEvent(GameEventType.Combo, null, 3);
         Assert.True(room.DeskList[1].activeSelf && room.Fx_DeskList[1].activeSelf);
         Assert.False(room.DeskList[0].activeSelf);
+        Host.Tick(1f);
+        Assert.True(Find<InteriorAfterEffect>().EffectList[(int)InteriorType.Desk].activeSelf);
 
         // Owned items come first: a player owning only the second desk sees it before the first.
         TestGame.Player.haveInteriorList.RemoveAll(item => item.image == "interior_desk_01");
         Tab(InteriorType.Desk).OnClickButton_Menu();
         Grid_InteriorSlot[] slots = Slots();
         Assert.Equal("interior_desk_02", slots[0].Sprite_Interior.spriteName);
-        Assert.True(slots[1].LockObject.activeSelf);
+        Assert.True(slots[0].newItem.activeSelf && slots[1].LockObject.activeSelf);
         slots[0].OnClickButton_Slot();
         Assert.False(room.Fx_DeskList[1].activeSelf);
 
