@@ -23,6 +23,22 @@ public static class GameHost
             PrefabName name = window;
             Host.RegisterResource(NJUtil.GetPrefab_Path(name), () => Window(name));
         }
+        // The city map: one spot per city row and one stage per city category, then the map's manager.
+        Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.StageMap), () =>
+        {
+            GameObject map = Window(null, "StageMap");
+            foreach (var city in TableManager.Instance.city_table.city)
+                Fill(Child(map, "Spot").AddComponent<Animator>().gameObject.AddComponent<Grid_Spot>());
+            foreach (var category in TableManager.Instance.city_category_table.city_category)
+            {
+                Grid_Stage stage = Fill(Child(map, "Stage").AddComponent<Grid_Stage>());
+                stage.CategoryIndex = category.index;
+                stage.Button_Closet.AddComponent<BoxCollider>();
+                stage.img_Building.AddComponent<UISprite>();
+            }
+            map.AddComponent<StageManager>();
+            return map;
+        });
         Host.RegisterResource("Prefabs/CharacterImages", CharacterImages);
         for (int i = 1; i <= 12; i++)
             Host.RegisterResource("Prefabs/npc" + i, () => Blank<Spine.Unity.SkeletonAnimation>("npc"));

@@ -25,36 +25,6 @@ public class LobbyTests
         return item;
     }
 
-    /// <summary>A city spot on the map; the map sets its city after the spot wakes.</summary>
-    static Grid_Spot Spot(int city)
-    {
-        Grid_Spot spot = Host.Build(() =>
-        {
-            Grid_Spot s = GameHost.Fill(new GameObject("Spot").AddComponent<Grid_Spot>());
-            s.gameObject.AddComponent<Animator>();
-            s.transform.parent = UIController.GetUIObject(PrefabName.StageMap).transform;
-            return s;
-        });
-        spot.cityindex = city;
-        spot.SetUI();
-        return spot;
-    }
-
-    static Grid_Stage Stage(int category)
-    {
-        Grid_Stage stage = Host.Build(() =>
-        {
-            Grid_Stage s = GameHost.Fill(new GameObject("Stage").AddComponent<Grid_Stage>());
-            s.CategoryIndex = category;
-            s.Button_Closet.AddComponent<BoxCollider>();
-            s.img_Building.AddComponent<UISprite>();
-            s.transform.parent = UIController.GetUIObject(PrefabName.StageMap).transform;
-            return s;
-        });
-        stage.SetUI();
-        return stage;
-    }
-
     [Fact]
     public void InteriorSlotsApplyAnOwnedItemToTheRoom()
     {
@@ -202,7 +172,10 @@ public class LobbyTests
     {
         TestGame.StartToMain();
         GameObject map = OpenMap();
-        Grid_Spot home = Spot(1), next = Spot(2);
+        Grid_Spot[] spots = map.GetComponentsInChildren<Grid_Spot>();
+        Grid_Spot home = spots[0], next = spots[1];
+        Assert.Equal(new[] { 1, 2, 3 }, spots.Select(s => s.cityindex));
+        Assert.True(GameManager.Instance.isStage);
         Host.Frame();
         Assert.Equal("100/H", home.Label_Gold_Num.text);
         Assert.Equal("1", home.Label_Lv.text);
@@ -221,7 +194,7 @@ public class LobbyTests
         TestGame.Player.haveCityList.Add(2);
         next.OnClick_Button();
         Assert.Equal(2, TestGame.Player.curcityIndex);
-        Assert.False(map.activeSelf);
+        Assert.False(map.activeSelf || GameManager.Instance.isStage);
         Assert.True(Panel_UI.inst.m_Lobby.activeSelf);
         Assert.Empty(Host.Errors);
     }
@@ -232,9 +205,7 @@ public class LobbyTests
         TestGame.StartToMain();
         ADBuff.Instance.Buff_Start();
         Assert.True(GameHost.RunUntil(() => TestGame.Player.AlarmTime == 5, 6f));
-        OpenMap();
-        GameManager.Instance.isStage = true;
-        Grid_Spot home = Spot(1);
+        Grid_Spot home = OpenMap().GetComponentInChildren<Grid_Spot>();
         Assert.True(home.Button_AD.activeSelf);
         Assert.Equal("00:20", home.Label_ADTime.text);
         Host.Tick(1.1f);
@@ -266,9 +237,9 @@ public class LobbyTests
     public void StagesSellTheirClothAndUnlockTheCurrentCity()
     {
         TestGame.StartToMain();
-        OpenMap();
-        Grid_Spot home = Spot(1), other = Spot(2);
-        Grid_Stage first = Stage(1), second = Stage(2);
+        GameObject map = OpenMap();
+        Grid_Spot home = map.GetComponentsInChildren<Grid_Spot>()[0], other = map.GetComponentsInChildren<Grid_Spot>()[1];
+        Grid_Stage first = map.GetComponentsInChildren<Grid_Stage>()[0], second = map.GetComponentsInChildren<Grid_Stage>()[1];
         Assert.Equal("stage_building_01", first.img_Building.GetComponent<UISprite>().spriteName);
         Assert.Equal("Icon_Shop_Closet_001", first.img_Dress.spriteName);
         Assert.True(first.Button_Closet.activeSelf && first.img_New.activeSelf && second.img_Lock.activeSelf);
@@ -312,9 +283,6 @@ public class LobbyTests
         string[] icons = { "Icon_Costume", "Icon_Pill", "Icon_Pill", "Icon_Deadly" };
         Assert.Equal(icons[(int)player.TmpAlarmData.alarm_name], buff.img_Buff.spriteName);
 
-        GameManager.Instance.isStage = true;
-        Host.Tick(2.5f);
-        GameManager.Instance.isStage = false;
         GameManager.Instance.IsPlaying = true;
         Host.Tick(2.5f);
         Assert.Equal(5, player.AlarmTime);
@@ -324,6 +292,9 @@ public class LobbyTests
         Assert.False(buff.AlarmObject.activeSelf || buff.img_Buff.gameObject.activeSelf);
         Assert.Null(player.TmpAlarmData);
         Assert.True(GameHost.RunUntil(() => player.AlarmTime == 0, 21f));
+        OpenMap();
+        Host.Tick(2.5f);
+        Assert.Equal(0, player.AlarmTime);
         Assert.Empty(Host.Errors);
     }
 
