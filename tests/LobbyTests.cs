@@ -234,6 +234,30 @@ public class LobbyTests
     }
 
     [Fact]
+    public void MapAdVideoGivesTheAlarmCityItsFoodOnlyWhenWatched()
+    {
+        TestGame.StartToMain();
+        UserCommonInfo player = TestGame.Player;
+        ADBuff.Instance.Buff_Start();
+        Assert.True(GameHost.RunUntil(() => player.AlarmTime == 5, 6f));
+        player.TmpAlarmData = TableManager.Instance.alarm_table.alarm_list.Find(a => a.alarm_name == AlarmAdsName.freepills);
+        OpenMap().GetComponentInChildren<Grid_Spot>().OnClick_Button();
+        Lobby_Popup_AD_Reward popup = UIController.GetUIObject(PrefabName.Lobby_Popup_AD_Reward).GetComponent<Lobby_Popup_AD_Reward>();
+        int food = player.GET_curCityFood();
+
+        Heyzap.HZIncentivizedAd.WatchToEnd = false;
+        popup.OnClickButton_Watch();
+        Assert.Equal(food, player.GET_curCityFood());
+        Assert.True(popup.gameObject.activeSelf && player.TmpAlarmData != null);
+        Heyzap.HZIncentivizedAd.WatchToEnd = true;
+        popup.OnClickButton_Watch();
+        Assert.Equal(food + 10, player.GET_curCityFood());
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Null(player.TmpAlarmData);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void StagesSellTheirClothAndUnlockTheCurrentCity()
     {
         TestGame.StartToMain();
