@@ -58,6 +58,7 @@ public static class GameHost
             });
         }
         Host.RegisterResource("Prefabs/Button_Interior_Slot", () => Blank<Grid_InteriorSlot>("Button_Interior_Slot"));
+        Host.RegisterResource("Prefabs/Button_SkinItem", () => Blank<Grid_SkinItem>("Button_SkinItem"));
         // The language button's selection mark starts hidden (Grid_Language only ever shows it).
         Host.RegisterResource("Prefabs/Button_Language", () =>
         {
@@ -115,7 +116,10 @@ public static class GameHost
         Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
         Fill(new GameObject("UIController").AddComponent<UIController>());
         new GameObject("EventManager").AddComponent<EventManager>();
-        Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
+        UI_Lobby lobby = Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
+        // The wardrobe list is a grid, hidden until the wardrobe opens.
+        lobby.uiSkinList.AddComponent<UIGrid>();
+        lobby.uiSkinList.SetActive(false);
         UI_Trophy trophy = Fill(new GameObject("UI_Trophy").AddComponent<UI_Trophy>());
         trophy.trophyRangeMin = new[] { 1, 10, 100, 1000 };
         Ads("ADManager2");

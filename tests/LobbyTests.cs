@@ -16,14 +16,8 @@ public class LobbyTests
         return UIController.GetUIObject(PrefabName.StageMap);
     }
 
-    /// <summary>A wardrobe list entry as the wardrobe list fills it.</summary>
-    static Grid_SkinItem Item(PlayerSkinType type, string sprite, bool owned)
-    {
-        Grid_SkinItem item = Host.Build(() => GameHost.Fill(new GameObject(sprite).AddComponent<Grid_SkinItem>()));
-        item.SetInfo(type, SkinAtlasName.Icon_Shop_03, sprite, owned);
-        item.SetUI();
-        return item;
-    }
+    /// <summary>The open wardrobe list's entry for a piece.</summary>
+    static Grid_SkinItem Item(string sprite) { return Object.FindObjectsOfType<Grid_SkinItem>().First(i => i.SpriteName == sprite); }
 
     [Fact]
     public void InteriorSlotsApplyAnOwnedItemToTheRoom()
@@ -108,8 +102,12 @@ public class LobbyTests
         TestGame.StartToMain();
         SpinePlayer model = Find<SpinePlayer>();
         Icon_Equip icon = Find<Icon_Equip>();
-        Grid_SkinItem dress = Item(PlayerSkinType.DRESS, "Icon_Shop_Closet_003", true);
-        Grid_SkinItem hair = Item(PlayerSkinType.HAIR, "Icon_Shop_Hair_001", true);
+        TestGame.Player.Take_Cloth(TableManager.Instance.cloth_table.cloth_list[2]);
+        TestGame.Player.GET_BuySkinindex();
+        UI_Lobby.inst.OnClickButton_Skin();
+        Assert.Equal(9, Object.FindObjectsOfType<Grid_SkinItem>().Length);
+        Grid_SkinItem dress = Item("Icon_Shop_Closet_003"), hair = Item("Icon_Shop_Hair_001");
+        Assert.True(Item("Icon_Shop_Closet_001").imgLock.activeSelf && Item("Icon_Shop_Hat_001").imgLock.activeSelf);
 
         hair.OnClick_Button();
         Assert.Equal("Icon_Shop_Hair_001", TestGame.Player.ApplyEtc);
@@ -139,9 +137,8 @@ public class LobbyTests
     {
         TestGame.StartToMain();
         TestGame.Player.GET_BuySkinindex();
-        Grid_SkinItem hair = Item(PlayerSkinType.HAIR, "Icon_Shop_Hair_001", true);
-        Grid_SkinItem hat = Item(PlayerSkinType.HAT, "Icon_Shop_Hat_001", false);
-        Grid_SkinItem dress = Item(PlayerSkinType.DRESS, "Icon_Shop_Closet_002", false);
+        UI_Lobby.inst.OnClickButton_Skin();
+        Grid_SkinItem hair = Item("Icon_Shop_Hair_001"), hat = Item("Icon_Shop_Hat_001"), dress = Item("Icon_Shop_Closet_002");
         Assert.True(hair.newItem.activeSelf && hat.imgLock.activeSelf && hat.imgDark.activeSelf);
         Assert.False(hair.imgLock.activeSelf || hat.newItem.activeSelf);
         hair.OnClick_Button();
@@ -164,6 +161,10 @@ public class LobbyTests
         Assert.True(lobby.uiSkinNeed.activeSelf);
         Host.Tick(0.4f);
         Assert.False(lobby.uiSkinNeed.activeSelf);
+
+        // A tap closes the wardrobe.
+        TouchController.Instance.Touch_All();
+        Assert.Empty(Object.FindObjectsOfType<Grid_SkinItem>());
         Assert.Empty(Host.Errors);
     }
 
