@@ -59,6 +59,22 @@ public static class GameHost
         }
         Host.RegisterResource("Prefabs/Button_Interior_Slot", () => Blank<Grid_InteriorSlot>("Button_Interior_Slot"));
         Host.RegisterResource("Prefabs/Button_SkinItem", () => Blank<Grid_SkinItem>("Button_SkinItem"));
+        // The language window holds the language grid; the welcome popup's title and OK labels carry their captions.
+        Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.Lobby_Popup_Language), () =>
+        {
+            GameObject window = Window(null, "Lobby_Popup_Language");
+            GameObject grid = Child(window, "Grid_Language");
+            grid.AddComponent<UIGrid>();
+            grid.AddComponent<LanguageManager>();
+            return window;
+        });
+        Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.Lobby_Popup_Welcome), () =>
+        {
+            Lobby_Popup_Welcome welcome = Window(PrefabName.Lobby_Popup_Welcome).GetComponent<Lobby_Popup_Welcome>();
+            welcome.Label_Title.gameObject.AddComponent<CaptionController>().caption_id = "cp_welcomeback";
+            welcome.Label_ButtonOK.gameObject.AddComponent<UILabelLocal>().textID = "cp_ok";
+            return welcome.gameObject;
+        });
         // The language button's selection mark starts hidden (Grid_Language only ever shows it).
         Host.RegisterResource("Prefabs/Button_Language", () =>
         {

@@ -61,27 +61,14 @@ public class TextTests
     public void ChoosingALanguageRelabelsTheGame()
     {
         TestGame.StartToMain();
-        GameObject list = Host.Build(() =>
-        {
-            GameObject go = new GameObject("Grid_Language");
-            go.AddComponent<UIGrid>();
-            go.AddComponent<LanguageManager>();
-            return go;
-        });
+        NJUtil.SendGameEvent(GameEventType.View_UI, null, PrefabName.Lobby_Popup_Language);
+        GameObject list = UIController.GetUIObject(PrefabName.Lobby_Popup_Language);
         Assert.Equal(12, list.GetComponentsInChildren<Grid_Language>().Length);
         Assert.Equal("한국어", Button(list, SystemLanguage.Korean).Label_Language.text);
         Assert.Equal("English", Button(list, SystemLanguage.English).Label_Language.text);
         Assert.True(Button(list, SystemLanguage.English).img_Select.activeSelf);
         UILabel cityName = Panel_UI.inst.Label_CityName;
         Assert.Equal("Downtown", cityName.text);
-        GameObject local = Host.Build(() =>
-        {
-            GameObject go = new GameObject("Label_OK");
-            go.AddComponent<UILabel>();
-            go.AddComponent<UILabelLocal>().textID = "cp_ok";
-            go.SetActive(false);
-            return go;
-        });
 
         Button(list, SystemLanguage.Korean).OnClickButton();
         Host.Frame();
@@ -91,16 +78,12 @@ public class TextTests
         Assert.Same(Resources.Load<Font>("Font/KR/Title"), cityName.trueTypeFont);
         Assert.Equal(new[] { SystemLanguage.Korean },
             list.GetComponentsInChildren<Grid_Language>().Where(b => b.img_Select.activeSelf).Select(b => b.m_Language));
-        local.SetActive(true);
-        Assert.Equal("확인", local.GetComponent<UILabel>().text);
-        UILabel caption = Host.Build(() =>
-        {
-            GameObject go = new GameObject("Caption");
-            go.AddComponent<CaptionController>().caption_id = "cp_ok";
-            return go.AddComponent<UILabel>();
-        });
+        Assert.Equal("탭해서 시작", Panel_UI.inst.Label_Tap.text);
+        NJUtil.SendGameEvent(GameEventType.View_Welcome);
         Host.Frame();
-        Assert.Equal("확인", caption.text);
+        Lobby_Popup_Welcome welcome = UIController.GetUIObject(PrefabName.Lobby_Popup_Welcome).GetComponent<Lobby_Popup_Welcome>();
+        Assert.Equal("확인", welcome.Label_ButtonOK.text);
+        Assert.Equal("돌아오신 것을 환영해요!", welcome.Label_Title.text);
 
         Button(list, SystemLanguage.French).OnClickButton();
         Assert.Same(Resources.Load<Font>("Font/EN/Title"), cityName.trueTypeFont);
