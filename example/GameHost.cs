@@ -24,12 +24,29 @@ public static class GameHost
             PrefabName name = window;
             Host.RegisterResource(NJUtil.GetPrefab_Path(name), () => Window(name));
         }
+        // The city map: one spot per city row and one stage per city category, then the map's manager.
+        Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.StageMap), () =>
+        {
+            GameObject map = Window(null, "StageMap");
+            foreach (var city in TableManager.Instance.city_table.city)
+                Fill(Child(map, "Spot").AddComponent<Animator>().gameObject.AddComponent<Grid_Spot>());
+            foreach (var category in TableManager.Instance.city_category_table.city_category)
+            {
+                Grid_Stage stage = Fill(Child(map, "Stage").AddComponent<Grid_Stage>());
+                stage.CategoryIndex = category.index;
+                stage.Button_Closet.AddComponent<BoxCollider>();
+                stage.img_Building.AddComponent<UISprite>();
+            }
+            map.AddComponent<StageManager>();
+            return map;
+        });
         Host.RegisterResource("Prefabs/CharacterImages", CharacterImages);
         for (int i = 1; i <= 12; i++)
             Host.RegisterResource("Prefabs/npc" + i, () => Blank<Spine.Unity.SkeletonAnimation>("npc"));
         Host.RegisterResource("Prefabs/BGObject", BGObject);
         Host.RegisterResource("Prefabs/EffectCoin", () => Blank<EffectCoin>("EffectCoin"));
         Host.RegisterResource("Prefabs/EffectHappyPoint", () => Blank<EffectHappyPoint>("EffectHappyPoint").AddComponent<UIPanel>().gameObject);
+        Host.RegisterResource("Prefabs/InteriorEffect", () => Blank<InteriorEffect>("InteriorEffect"));
         // The map tool's tiles: the first child is the part a blinking tile hides.
         foreach (ResourceName tile in Enum.GetValues(typeof(ResourceName)))
         {
@@ -43,6 +60,23 @@ public static class GameHost
             });
         }
         Host.RegisterResource("Prefabs/Button_Interior_Slot", () => Blank<Grid_InteriorSlot>("Button_Interior_Slot"));
+        Host.RegisterResource("Prefabs/Button_SkinItem", () => Blank<Grid_SkinItem>("Button_SkinItem"));
+        // The language window holds the language grid; the welcome popup's title and OK labels carry their captions.
+        Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.Lobby_Popup_Language), () =>
+        {
+            GameObject window = Window(null, "Lobby_Popup_Language");
+            GameObject grid = Child(window, "Grid_Language");
+            grid.AddComponent<UIGrid>();
+            grid.AddComponent<LanguageManager>();
+            return window;
+        });
+        Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.Lobby_Popup_Welcome), () =>
+        {
+            Lobby_Popup_Welcome welcome = Window(PrefabName.Lobby_Popup_Welcome).GetComponent<Lobby_Popup_Welcome>();
+            welcome.Label_Title.gameObject.AddComponent<CaptionController>().caption_id = "cp_welcomeback";
+            welcome.Label_ButtonOK.gameObject.AddComponent<UILabelLocal>().textID = "cp_ok";
+            return welcome.gameObject;
+        });
         // The language button's selection mark starts hidden (Grid_Language only ever shows it).
         Host.RegisterResource("Prefabs/Button_Language", () =>
         {
@@ -100,7 +134,10 @@ public static class GameHost
         Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
         Fill(new GameObject("UIController").AddComponent<UIController>());
         new GameObject("EventManager").AddComponent<EventManager>();
-        Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
+        UI_Lobby lobby = Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
+        // The wardrobe list is a grid, hidden until the wardrobe opens.
+        lobby.uiSkinList.AddComponent<UIGrid>();
+        lobby.uiSkinList.SetActive(false);
         UI_Trophy trophy = Fill(new GameObject("UI_Trophy").AddComponent<UI_Trophy>());
         trophy.trophyRangeMin = new[] { 1, 10, 100, 1000 };
         Ads("ADManager2");

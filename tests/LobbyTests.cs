@@ -16,44 +16,8 @@ public class LobbyTests
         return UIController.GetUIObject(PrefabName.StageMap);
     }
 
-    /// <summary>A wardrobe list entry as the wardrobe list fills it.</summary>
-    static Grid_SkinItem Item(PlayerSkinType type, string sprite, bool owned)
-    {
-        Grid_SkinItem item = Host.Build(() => GameHost.Fill(new GameObject(sprite).AddComponent<Grid_SkinItem>()));
-        item.SetInfo(type, SkinAtlasName.Icon_Shop_03, sprite, owned);
-        item.SetUI();
-        return item;
-    }
-
-    /// <summary>A city spot on the map; the map sets its city after the spot wakes.</summary>
-    static Grid_Spot Spot(int city)
-    {
-        Grid_Spot spot = Host.Build(() =>
-        {
-            Grid_Spot s = GameHost.Fill(new GameObject("Spot").AddComponent<Grid_Spot>());
-            s.gameObject.AddComponent<Animator>();
-            s.transform.parent = UIController.GetUIObject(PrefabName.StageMap).transform;
-            return s;
-        });
-        spot.cityindex = city;
-        spot.SetUI();
-        return spot;
-    }
-
-    static Grid_Stage Stage(int category)
-    {
-        Grid_Stage stage = Host.Build(() =>
-        {
-            Grid_Stage s = GameHost.Fill(new GameObject("Stage").AddComponent<Grid_Stage>());
-            s.CategoryIndex = category;
-            s.Button_Closet.AddComponent<BoxCollider>();
-            s.img_Building.AddComponent<UISprite>();
-            s.transform.parent = UIController.GetUIObject(PrefabName.StageMap).transform;
-            return s;
-        });
-        stage.SetUI();
-        return stage;
-    }
+    /// <summary>The open wardrobe list's entry for a piece.</summary>
+    static Grid_SkinItem Item(string sprite) { return Object.FindObjectsOfType<Grid_SkinItem>().First(i => i.SpriteName == sprite); }
 
     [Fact]
     public void InteriorSlotsApplyAnOwnedItemToTheRoom()
@@ -98,29 +62,28 @@ public class LobbyTests
         UI_LobbyUI room = Find<UI_LobbyUI>();
         NJUtil.SendGameEvent(GameEventType.View_UnityAd);
 
-        // The reward's picture flies off and is gone within a second.
-        InteriorEffect picture = Host.Build(() => GameHost.Fill(new GameObject("InteriorEffect").AddComponent<InteriorEffect>()));
+        // The reward's picture flies off; where it lands, its effect shows and the next mission (a combo of 3) is set.
+        InteriorEffect picture = Find<InteriorEffect>();
+        GameObject effect = Find<InteriorAfterEffect>().EffectList[(int)InteriorType.Background];
         Host.Frame();
         Assert.Equal("interior_background_02", picture.sprite_interior.spriteName);
+        NJUtil.SendGameEvent(GameEventType.Combo, null, 3);
+        Assert.False(effect.activeSelf || room.DeskList[1].activeSelf);
         Host.Tick(1f);
-        Assert.True(picture == null);
-
-        // Its landing effect shows where it is told and sets the next mission (a combo of 3).
-        GameObject effect = Find<InteriorAfterEffect>().EffectList[(int)InteriorType.Background];
-        NJUtil.SendGameEvent(GameEventType.InteriorEffect, null, InteriorType.Background, 10, 20f);
-        Assert.True(effect.activeSelf);
-        Assert.Equal(10f, effect.transform.localPosition.x);
-        Assert.Equal(20f, effect.transform.localPosition.y);
+        Assert.True(picture == null && effect.activeSelf);
+        Assert.Equal(new Vector3(-514, -208, 0), effect.transform.localPosition);
         NJUtil.SendGameEvent(GameEventType.Combo, null, 3);
         Assert.True(room.DeskList[1].activeSelf && room.Fx_DeskList[1].activeSelf);
         Assert.False(room.DeskList[0].activeSelf);
+        Host.Tick(1f);
+        Assert.True(Find<InteriorAfterEffect>().EffectList[(int)InteriorType.Desk].activeSelf);
 
         // Owned items come first: a player owning only the second desk sees it before the first.
         TestGame.Player.haveInteriorList.RemoveAll(item => item.image == "interior_desk_01");
         Tab(InteriorType.Desk).OnClickButton_Menu();
         Grid_InteriorSlot[] slots = Slots();
         Assert.Equal("interior_desk_02", slots[0].Sprite_Interior.spriteName);
-        Assert.True(slots[1].LockObject.activeSelf);
+        Assert.True(slots[0].newItem.activeSelf && slots[1].LockObject.activeSelf);
         slots[0].OnClickButton_Slot();
         Assert.False(room.Fx_DeskList[1].activeSelf);
 
@@ -139,8 +102,12 @@ public class LobbyTests
         TestGame.StartToMain();
         SpinePlayer model = Find<SpinePlayer>();
         Icon_Equip icon = Find<Icon_Equip>();
-        Grid_SkinItem dress = Item(PlayerSkinType.DRESS, "Icon_Shop_Closet_003", true);
-        Grid_SkinItem hair = Item(PlayerSkinType.HAIR, "Icon_Shop_Hair_001", true);
+        TestGame.Player.Take_Cloth(TableManager.Instance.cloth_table.cloth_list[2]);
+        TestGame.Player.GET_BuySkinindex();
+        UI_Lobby.inst.OnClickButton_Skin();
+        Assert.Equal(9, Object.FindObjectsOfType<Grid_SkinItem>().Length);
+        Grid_SkinItem dress = Item("Icon_Shop_Closet_003"), hair = Item("Icon_Shop_Hair_001");
+        Assert.True(Item("Icon_Shop_Closet_001").imgLock.activeSelf && Item("Icon_Shop_Hat_001").imgLock.activeSelf);
 
         hair.OnClick_Button();
         Assert.Equal("Icon_Shop_Hair_001", TestGame.Player.ApplyEtc);
@@ -170,9 +137,8 @@ public class LobbyTests
     {
         TestGame.StartToMain();
         TestGame.Player.GET_BuySkinindex();
-        Grid_SkinItem hair = Item(PlayerSkinType.HAIR, "Icon_Shop_Hair_001", true);
-        Grid_SkinItem hat = Item(PlayerSkinType.HAT, "Icon_Shop_Hat_001", false);
-        Grid_SkinItem dress = Item(PlayerSkinType.DRESS, "Icon_Shop_Closet_002", false);
+        UI_Lobby.inst.OnClickButton_Skin();
+        Grid_SkinItem hair = Item("Icon_Shop_Hair_001"), hat = Item("Icon_Shop_Hat_001"), dress = Item("Icon_Shop_Closet_002");
         Assert.True(hair.newItem.activeSelf && hat.imgLock.activeSelf && hat.imgDark.activeSelf);
         Assert.False(hair.imgLock.activeSelf || hat.newItem.activeSelf);
         hair.OnClick_Button();
@@ -195,6 +161,10 @@ public class LobbyTests
         Assert.True(lobby.uiSkinNeed.activeSelf);
         Host.Tick(0.4f);
         Assert.False(lobby.uiSkinNeed.activeSelf);
+
+        // A tap closes the wardrobe.
+        TouchController.Instance.Touch_All();
+        Assert.Empty(Object.FindObjectsOfType<Grid_SkinItem>());
         Assert.Empty(Host.Errors);
     }
 
@@ -203,7 +173,10 @@ public class LobbyTests
     {
         TestGame.StartToMain();
         GameObject map = OpenMap();
-        Grid_Spot home = Spot(1), next = Spot(2);
+        Grid_Spot[] spots = map.GetComponentsInChildren<Grid_Spot>();
+        Grid_Spot home = spots[0], next = spots[1];
+        Assert.Equal(new[] { 1, 2, 3 }, spots.Select(s => s.cityindex));
+        Assert.True(GameManager.Instance.isStage);
         Host.Frame();
         Assert.Equal("100/H", home.Label_Gold_Num.text);
         Assert.Equal("1", home.Label_Lv.text);
@@ -222,7 +195,7 @@ public class LobbyTests
         TestGame.Player.haveCityList.Add(2);
         next.OnClick_Button();
         Assert.Equal(2, TestGame.Player.curcityIndex);
-        Assert.False(map.activeSelf);
+        Assert.False(map.activeSelf || GameManager.Instance.isStage);
         Assert.True(Panel_UI.inst.m_Lobby.activeSelf);
         Assert.Empty(Host.Errors);
     }
@@ -233,9 +206,7 @@ public class LobbyTests
         TestGame.StartToMain();
         ADBuff.Instance.Buff_Start();
         Assert.True(GameHost.RunUntil(() => TestGame.Player.AlarmTime == 5, 6f));
-        OpenMap();
-        GameManager.Instance.isStage = true;
-        Grid_Spot home = Spot(1);
+        Grid_Spot home = OpenMap().GetComponentInChildren<Grid_Spot>();
         Assert.True(home.Button_AD.activeSelf);
         Assert.Equal("00:20", home.Label_ADTime.text);
         Host.Tick(1.1f);
@@ -264,12 +235,36 @@ public class LobbyTests
     }
 
     [Fact]
+    public void MapAdVideoGivesTheAlarmCityItsFoodOnlyWhenWatched()
+    {
+        TestGame.StartToMain();
+        UserCommonInfo player = TestGame.Player;
+        ADBuff.Instance.Buff_Start();
+        Assert.True(GameHost.RunUntil(() => player.AlarmTime == 5, 6f));
+        player.TmpAlarmData = TableManager.Instance.alarm_table.alarm_list.Find(a => a.alarm_name == AlarmAdsName.freepills);
+        OpenMap().GetComponentInChildren<Grid_Spot>().OnClick_Button();
+        Lobby_Popup_AD_Reward popup = UIController.GetUIObject(PrefabName.Lobby_Popup_AD_Reward).GetComponent<Lobby_Popup_AD_Reward>();
+        int food = player.GET_curCityFood();
+
+        Heyzap.HZIncentivizedAd.WatchToEnd = false;
+        popup.OnClickButton_Watch();
+        Assert.Equal(food, player.GET_curCityFood());
+        Assert.True(popup.gameObject.activeSelf && player.TmpAlarmData != null);
+        Heyzap.HZIncentivizedAd.WatchToEnd = true;
+        popup.OnClickButton_Watch();
+        Assert.Equal(food + 10, player.GET_curCityFood());
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Null(player.TmpAlarmData);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void StagesSellTheirClothAndUnlockTheCurrentCity()
     {
         TestGame.StartToMain();
-        OpenMap();
-        Grid_Spot home = Spot(1), other = Spot(2);
-        Grid_Stage first = Stage(1), second = Stage(2);
+        GameObject map = OpenMap();
+        Grid_Spot home = map.GetComponentsInChildren<Grid_Spot>()[0], other = map.GetComponentsInChildren<Grid_Spot>()[1];
+        Grid_Stage first = map.GetComponentsInChildren<Grid_Stage>()[0], second = map.GetComponentsInChildren<Grid_Stage>()[1];
         Assert.Equal("stage_building_01", first.img_Building.GetComponent<UISprite>().spriteName);
         Assert.Equal("Icon_Shop_Closet_001", first.img_Dress.spriteName);
         Assert.True(first.Button_Closet.activeSelf && first.img_New.activeSelf && second.img_Lock.activeSelf);
@@ -316,9 +311,6 @@ public class LobbyTests
         string[] icons = { "Icon_Costume", "Icon_Pill", "Icon_Pill", "Icon_Deadly" };
         Assert.Equal(icons[(int)player.TmpAlarmData.alarm_name], buff.img_Buff.spriteName);
 
-        GameManager.Instance.isStage = true;
-        Host.Tick(2.5f);
-        GameManager.Instance.isStage = false;
         GameManager.Instance.IsPlaying = true;
         Host.Tick(2.5f);
         Assert.Equal(5, player.AlarmTime);
@@ -328,6 +320,9 @@ public class LobbyTests
         Assert.False(buff.AlarmObject.activeSelf || buff.img_Buff.gameObject.activeSelf);
         Assert.Null(player.TmpAlarmData);
         Assert.True(GameHost.RunUntil(() => player.AlarmTime == 0, 21f));
+        OpenMap();
+        Host.Tick(2.5f);
+        Assert.Equal(0, player.AlarmTime);
         Assert.Empty(Host.Errors);
     }
 
@@ -346,21 +341,19 @@ public class LobbyTests
         Host.Tick(1.1f);
         Assert.Equal(264f, drone.localPosition.x);
 
-        // The frame shows after 3 ended plays and no tutorial.
-        Frame_AD frame = Find<Frame_AD>();
-        NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
+        // A new player's lobby hides the frame; it shows after 3 ended plays and no tutorial.
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         player.InGamePlayEndNum = 3;
         player.isLobby2Tutorial = true;
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         player.isLobby2Tutorial = false;
         TutorialManager2.Instance.StartTutorial();
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         TutorialManager2.Instance.ResetState();
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.True(frame.gameObject.activeSelf);
+        Frame_AD frame = Find<Frame_AD>();
 
         TableContext_Games.Games_Node game = TableManager.Instance.games_table.games.Find(g => g.image == frame.img_Ad.spriteName);
         frame.OnClickButton_Frame();
