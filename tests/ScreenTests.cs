@@ -6,21 +6,22 @@ using Xunit;
 public class ScreenTests
 {
     [Theory]
-    [InlineData(1.3333f, ResolutionType.resolution_4v3, 960)]
-    [InlineData(1.6f, ResolutionType.resolution_16v10, 800)]
-    [InlineData(1.7777f, ResolutionType.resolution_16v9, 720)]
-    [InlineData(2f, ResolutionType.resolution_18v9, 640)]
-    [InlineData(2.0555f, ResolutionType.resolution_18_5v9, 622)]
-    [InlineData(2.1666f, ResolutionType.resolution_19_5v9, 590)]
-    [InlineData(2.2f, ResolutionType.resolution_16v9, 720)]
-    public void StartPicksTheBandOfTheScreen(float aspect, ResolutionType band, float height)
+    [InlineData(1024, 768, ResolutionType.resolution_4v3, 960)]
+    [InlineData(1280, 800, ResolutionType.resolution_16v10, 800)]
+    [InlineData(1280, 720, ResolutionType.resolution_16v9, 720)]
+    [InlineData(2160, 1080, ResolutionType.resolution_18v9, 640)]
+    [InlineData(2220, 1080, ResolutionType.resolution_18_5v9, 622)]
+    [InlineData(2340, 1080, ResolutionType.resolution_19_5v9, 590)]
+    [InlineData(2376, 1080, ResolutionType.resolution_16v9, 720)]
+    public void StartPicksTheBandOfTheScreen(int width, int height, ResolutionType band, float screenHeight)
     {
         TestGame.Reset();
+        UnityEngine.Screen.width = width;
+        UnityEngine.Screen.height = height;
         Host.LoadScene("TitleScene");
-        Camera.main.aspect = aspect;
         NJUtil.SendGameEvent(GameEventType.StartGame);
         Assert.Equal(band, GameManager.Instance.currentResolution);
-        Assert.Equal(height, NJUtil.GetScreenHeight());
+        Assert.Equal(screenHeight, NJUtil.GetScreenHeight());
     }
 
     [Fact]

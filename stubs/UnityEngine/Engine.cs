@@ -67,7 +67,6 @@ namespace UnityEngine
             targetFrameRate = -1; platform = RuntimePlatform.LinuxPlayer; isMobilePlatform = false;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; systemLanguage = SystemLanguage.English;
             OpenedUrls.Clear();
-            Screen.width = 1280; Screen.height = 720;
         }
     }
 

@@ -144,6 +144,7 @@ namespace UnityEngine
             DeviceId = null;
             Time.Reset();
             Application.Reset();
+            Screen.width = 1280; Screen.height = 720;
             PlayerPrefs.store = null;
         }
 
