@@ -290,12 +290,13 @@ public class FlowTests
         var fired = new List<string>();
         var progress = new List<float>();
         int steps = 0;
-        MDelay.Begin(go, "once", 1f, () => fired.Add("first"));
+        // 1.02 s lands on the first of two fixed steps in one frame; the delay fires once.
+        MDelay.Begin(go, "once", 1.02f, () => fired.Add("first"));
         // The same title keeps the first delay.
         MDelay.Begin(go, "once", 0.1f, () => fired.Add("second"));
         MMotion.Begin(go, 1f, rt => progress.Add(rt));
         Assert.Equal(new[] { 0f }, progress);
-        MUpdate.Begin(go, elapsed => ++steps < 3);
+        MUpdate.Begin(go, elapsed => ++steps < 4);
         try
         {
             Host.Tick(0.5f);
@@ -315,7 +316,7 @@ public class FlowTests
         Assert.Equal(new[] { "first" }, fired);
         Assert.Equal(1f, progress.Last());
         Assert.Equal(progress.OrderBy(rt => rt), progress);
-        Assert.Equal(3, steps);
+        Assert.Equal(4, steps);
         // Each removed itself when done.
         Assert.Empty(go.GetComponents<MonoBehaviour>());
         Assert.Empty(Host.Errors);

@@ -113,10 +113,10 @@ namespace UnityEngine
             while (Time.fixedNow + Time.fixedDeltaTime <= Time.now)
             {
                 Time.fixedNow += Time.fixedDeltaTime;
-                foreach (var c in Live()) if (c.on && c.started) Send(c, "FixedUpdate");
+                foreach (var c in Live()) if (c.on && c.started && !Pending(c)) Send(c, "FixedUpdate");
             }
             Time.inFixed = false;
-            foreach (var c in Live()) if (c.on && c.started) Send(c, "Update");
+            foreach (var c in Live()) if (c.on && c.started && !Pending(c)) Send(c, "Update");
             RunCoroutines(false);
             foreach (var a in Live().OfType<Animator>()) if (a.on) a.Advance(Time.delta);
             RunCoroutines(true);
@@ -147,6 +147,9 @@ namespace UnityEngine
             Screen.width = 1280; Screen.height = 720;
             PlayerPrefs.store = null;
         }
+
+        // Destroy was called on the component or its object this frame: it gets no further message.
+        static bool Pending(Component c) => toDestroy.Contains(c) || toDestroy.Contains(c.gameObject);
 
         // Live, active-in-hierarchy components of scene objects (not assets), in creation order.
         internal static List<Component> Live() => components.Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToList();
