@@ -166,7 +166,7 @@ public static class GameHost
         GameObject go = new GameObject(name);
         go.AddComponent<UIPanel>();
         // Panel_UI plays its result labels on child 1's Animator.
-        new GameObject("Anchor").transform.parent = go.transform;
+        new GameObject("Anchor").AddComponent<UIAnchor>().transform.parent = go.transform;
         new GameObject("Labels").AddComponent<Animator>().transform.parent = go.transform;
         if (type != null)
             Fill((Component)go.AddComponent(type));

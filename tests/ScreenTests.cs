@@ -79,19 +79,14 @@ public class ScreenTests
         Assert.Equal(Vector3.one * 6, item.transform.localScale);
     }
 
+    /// <summary>The host's UI_Main window, its Anchor shifted `moves` times on 19.5:9 (set before its Awake).</summary>
     static UI_Main Screen(ResolutionType band, int moves)
     {
         GameManager.Instance.currentResolution = band;
         return Host.Build(() =>
         {
-            GameObject go = new GameObject("UI_Main");
-            go.AddComponent<UIPanel>();
-            GameObject anchor = new GameObject("Anchor");
-            anchor.transform.parent = go.transform;
-            anchor.AddComponent<UIAnchor>();
-            anchor.SetActive(false);
-            UI_Main screen = go.AddComponent<UI_Main>();
-            screen.targetTransform = new List<Transform> { anchor.transform };
+            UI_Main screen = Object.Instantiate(Resources.Load<GameObject>(NJUtil.GetPrefab_Path(PrefabName.UI_Main))).GetComponent<UI_Main>();
+            screen.targetTransform = new List<Transform> { screen.transform.GetChild(0) };
             screen.movePosition = Enumerable.Repeat(new Vector3(0, -30, 0), moves).ToList();
             return screen;
         });
