@@ -8,6 +8,11 @@ public class NotificationManager : MonoSingleton<NotificationManager>
 {
     public bool isInit;
 
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
     public void Init_LocalPush()
     {
         isInit = true;

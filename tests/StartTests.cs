@@ -14,9 +14,9 @@ public class StartTests
         Camera.main.aspect = 2.1f;
         // Once the download succeeded, before MainScene replaces the title's objects.
         Assert.True(GameHost.RunUntil(() => GameManager.Instance.IsAssetBundleInit, 10f));
-        Assert.True(NotificationManager.Instance.isInit);
         Assert.Equal(new[] { "com.example.game.ios.noads", "com.example.game.ios.vip" }, PaymentManager.Instance.productIds);
         Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 10f));
+        Assert.True(NotificationManager.Instance.isInit);
         Assert.Equal(ResolutionType.resolution_19_5v9, GameManager.Instance.currentResolution);
         Assert.Equal(3, TableManager.Instance.city_table.city.Count);
         Assert.Equal("Downtown", TestGame.Player.GET_CityName());
