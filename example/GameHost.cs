@@ -85,7 +85,7 @@ public static class GameHost
         new GameObject("GameController").AddComponent<GameController>();
         new GameObject("StateManager").AddComponent<StateManager>();
         Fill(new GameObject("TouchController").AddComponent<TouchController>());
-        Fill(new GameObject("BGManager").AddComponent<BGManager>());
+        Fill(new GameObject("BGManager").AddComponent<BGManager>()).Gradation.AddComponent<BGObject_Gradation>();
         CharacterManager characters = new GameObject("CharacterManager").AddComponent<CharacterManager>();
         characters.maxNPCNum = 3;
         // The UI root's scale: the screen height maps to 2 world units.
