@@ -96,6 +96,7 @@ public static class GameHost
         Fill(runner.AddComponent<Player>());
         // The bonus box starts hidden in the panel (the score only builds while it is).
         Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
+        Intro();
         Fill(new GameObject("UIController").AddComponent<UIController>());
         new GameObject("EventManager").AddComponent<EventManager>();
         Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
@@ -124,6 +125,18 @@ public static class GameHost
         Fill(new GameObject("Icon_Equip").AddComponent<Icon_Equip>());
         new GameObject("Dron").AddComponent<TweenPosition>().gameObject.AddComponent<Dron>();
         Fill(new GameObject("Frame_AD").AddComponent<Frame_AD>());
+    }
+
+    /// <summary>The intro (hidden until ObjectManager starts it for a new player), the lobby's objects and the tutorial hints.</summary>
+    static void Intro()
+    {
+        IntroManager intro = Fill(new GameObject("Intro").AddComponent<IntroManager>());
+        intro.blindSet = new[] { 400, 300, 200, 100 };
+        intro.blindSpeed = 200;
+        intro.scrollSpeed = 1000;
+        intro.gameObject.SetActive(false);
+        Fill(new GameObject("ObjectManager").AddComponent<ObjectManager>()).intro = intro;
+        Fill(new GameObject("TutorialManager").AddComponent<TutorialManager>());
     }
 
     static void MainCamera()

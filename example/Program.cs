@@ -19,6 +19,15 @@ public static class Program
         Console.WriteLine("scene: {0}, resolution: {1}", SceneManager.GetActiveScene().name, GameManager.Instance.currentResolution);
         Console.WriteLine("tables: {0} cities, {1} captions, {2} sounds", tables.city_table.city.Count, tables.caption_table.caption_list.Count, tables.sound_table.sound_list.Count);
         Console.WriteLine("city: {0}, minimum score {1}, coins {2}", player.GET_CityName(), player.GetMinScoreCurrentCityTable(), player.coin);
+        // A new player's intro: a tap on its background turns each of its four pages, then the lobby shows.
+        IntroManager intro = ObjectManager.inst.intro;
+        while (intro.gameObject.activeSelf)
+        {
+            Console.WriteLine("intro {0}: {1}", intro.uiPage.text, intro.uiDesc[intro.step].text);
+            intro.OnClickBackground();
+            Host.Tick(1f);
+        }
+        Console.WriteLine("lobby shown: {0}, tutorial step: {1}", ObjectManager.inst.gameObject.activeSelf, TutorialManager2.Instance.nowStep.value);
 
         new GameObject("EventLog").AddComponent<EventLog>();
         GameHost.PlayRound(0.97f, Console.WriteLine);

@@ -76,7 +76,9 @@ public static class DataManager
         }
         else
         {
+            // A first start: the tutorial begins, as with PlayTutorial.
             gameData = new UserData(TableManager.Instance.GetData());
+            TutorialManager2.Instance.StartTutorial();
         }
 
         // The following GameManager flags change the data after loading and run on every load,

@@ -9,9 +9,21 @@ public class ObjectManager : MonoBehaviour
 
     public PlayState hasIntro;
 
+    public IntroManager intro;
+
     void Awake()
     {
         inst = this;
         hasIntro = new PlayState("hasIntro");
+    }
+
+    void Start()
+    {
+        // A new player sees the intro first; IntroManager.ExitIntro shows the lobby's objects again.
+        if (hasIntro.value == false)
+        {
+            gameObject.SetActive(false);
+            intro.StartIntro();
+        }
     }
 }

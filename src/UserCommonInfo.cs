@@ -96,6 +96,7 @@ public class UserCommonInfo
         citiesCostume = Enumerable.Repeat(0, n).ToList();
         citiesDeadly = Enumerable.Repeat(0, n).ToList();
         curcityIndex = Tables.city_table.city[0].city_index;
+        isInGameTutorial = isLobbyTutorial = isLobby2Tutorial = true;
         haveCityList.Add(curcityIndex);
         UpdatePlayerHappyPoint(happy);
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Neon;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Heard = RoundTests.Heard;
 
@@ -149,31 +148,11 @@ public class FlowTests
     }
 
     [Fact]
-    public void PlayTutorialStartsTheTutorialAndTheLobbyTapMovesItOn()
-    {
-        TestGame.Reset();
-        Host.LoadScene("TitleScene");
-        GameManager.Instance.PlayTutorial = true;
-        Assert.True(GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainScene" && Panel_UI.inst != null, 30f));
-        Host.Tick(1f);
-        Assert.True(TutorialManager2.Use());
-        Assert.Equal(TutorialManager2.STEP.LOBBY_TAP, TutorialManager2.Instance.nowStep.value);
-
-        TouchController.Instance.Touch_All();
-
-        Assert.Equal(TutorialManager2.STEP.RESULT, TutorialManager2.Instance.nowStep.value);
-        Assert.Equal((int)TutorialManager2.STEP.RESULT, PlayerPrefs.GetInt("TutorialStep"));
-        Assert.True(TutorialManager2.Use());
-        Assert.Equal(GameController.InGameState.GameReady, GameController.Instance.m_currentState);
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void TutorialManagerWalksItsLobbyInGameSkinAndStageSteps()
     {
         TestGame.StartToMain();
         UserCommonInfo player = TestGame.Player;
-        TutorialManager tutorial = Host.Build(() => GameHost.Fill(new GameObject("TutorialManager").AddComponent<TutorialManager>()));
+        TutorialManager tutorial = TutorialManager.Instance;
         Heard heard = Heard.Listen(GameEventType.TouchGaugeEvent, GameEventType.Tutorial_StopEnd);
 
         tutorial.SetLobbyTutorial();
@@ -214,41 +193,6 @@ public class FlowTests
         player.isVictory = true;
         tutorial.InGameTutorialEnd();
         Assert.False(player.isInGameTutorial);
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void IntroTurnsFourPagesThenMarksItSeen()
-    {
-        TestGame.StartToMain();
-        new GameObject("ObjectManager").AddComponent<ObjectManager>().gameObject.SetActive(false);
-        Panel_UI.inst.Tutorial_Intro.SetActive(false);
-        IntroManager intro = Host.Build(() =>
-        {
-            IntroManager built = GameHost.Fill(new GameObject("Intro").AddComponent<IntroManager>());
-            built.blindSet = new[] { 400, 300, 200, 100 };
-            built.blindSpeed = 1000;
-            return built;
-        });
-
-        intro.StartIntro();
-        Assert.Equal("1/4", intro.uiPage.text);
-        Assert.Equal(TableManager.Instance.GetCaption("cp_tuto_intro04"), intro.uiDesc[3].text);
-        for (int i = 0; i < 3; i++)
-            intro.OnClickBackground();
-        Assert.Equal("4/4", intro.uiPage.text);
-        // The last page's blind shrinks to its height, then the stages scroll.
-        Host.Tick(0.5f);
-        Assert.Equal(100, intro.uiBlind.height);
-        Assert.True(intro.scroll);
-        intro.OnClickBackground();
-
-        Assert.False(intro.gameObject.activeSelf);
-        Assert.True(ObjectManager.inst.gameObject.activeSelf);
-        Assert.True(new PlayState("hasIntro").value);
-        Assert.True(Panel_UI.inst.Tutorial_Intro.activeSelf);
-        Host.Tick(3.5f);
-        Assert.False(Panel_UI.inst.Tutorial_Intro.activeSelf);
         Assert.Empty(Host.Errors);
     }
 

@@ -343,19 +343,19 @@ public class LobbyTests
         Host.Tick(1.1f);
         Assert.Equal(264f, drone.localPosition.x);
 
-        // The frame shows after 3 ended plays and no tutorial.
+        // The frame shows after 3 ended plays and no tutorial; a new player is in both tutorials.
         Frame_AD frame = Find<Frame_AD>();
-        NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
         player.InGamePlayEndNum = 3;
-        player.isLobby2Tutorial = true;
-        NJUtil.SendGameEvent(GameEventType.LobbyActive);
-        Assert.False(frame.gameObject.activeSelf);
-        player.isLobby2Tutorial = false;
-        TutorialManager2.Instance.StartTutorial();
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
         Assert.False(frame.gameObject.activeSelf);
         TutorialManager2.Instance.ResetState();
+        NJUtil.SendGameEvent(GameEventType.LobbyActive);
+        Assert.False(frame.gameObject.activeSelf);
+        player.isInGameTutorial = player.isLobbyTutorial = player.isLobby2Tutorial = false;
+        player.InGamePlayEndNum = 2;
+        NJUtil.SendGameEvent(GameEventType.LobbyActive);
+        Assert.False(frame.gameObject.activeSelf);
+        player.InGamePlayEndNum = 3;
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
         Assert.True(frame.gameObject.activeSelf);
 

@@ -10,8 +10,8 @@ public class StartTests
         TestGame.Reset();
         Application.isMobilePlatform = true;
         Application.platform = RuntimePlatform.IPhonePlayer;
+        Screen.width = 2268; Screen.height = 1080;
         Host.LoadScene("TitleScene");
-        Camera.main.aspect = 2.1f;
         // Once the download succeeded, before MainScene replaces the title's objects.
         Assert.True(GameHost.RunUntil(() => GameManager.Instance.IsAssetBundleInit, 10f));
         Assert.Equal(new[] { "com.example.game.ios.noads", "com.example.game.ios.vip" }, PaymentManager.Instance.productIds);
@@ -20,6 +20,36 @@ public class StartTests
         Assert.Equal(ResolutionType.resolution_19_5v9, GameManager.Instance.currentResolution);
         Assert.Equal(3, TableManager.Instance.city_table.city.Count);
         Assert.Equal("Downtown", TestGame.Player.GET_CityName());
+
+        // A new player: the intro's pages over the hidden lobby, then the lobby at the tutorial's first step.
+        Host.Tick(1f);
+        UserCommonInfo player = TestGame.Player;
+        IntroManager intro = ObjectManager.inst.intro;
+        Assert.True(player.isLobbyTutorial && player.isLobby2Tutorial && player.isInGameTutorial);
+        Assert.False(ObjectManager.inst.gameObject.activeSelf);
+        for (int page = 1; page < 4; page++, intro.OnClickBackground())
+            Assert.Equal(page + "/4", intro.uiPage.text);
+        // The last page's blind shrinks to its height, then the stages scroll.
+        Host.Tick(1f);
+        Assert.Equal("4/4", intro.uiPage.text);
+        Assert.True(intro.uiBlind.height == 100 && intro.scroll);
+        intro.OnClickBackground();
+        Assert.True(ObjectManager.inst.gameObject.activeSelf && !intro.gameObject.activeSelf);
+        Host.Tick(3.5f);
+        Assert.False(Panel_UI.inst.Tutorial_Intro.activeSelf);
+        Assert.Equal(TutorialManager2.STEP.LOBBY_TAP, TutorialManager2.Instance.nowStep.value);
+        TouchController.Instance.Touch_All();
+        Assert.Equal(TutorialManager2.STEP.RESULT, TutorialManager2.Instance.nowStep.value);
+        Assert.Equal(GameController.InGameState.GameReady, GameController.Instance.m_currentState);
+
+        // A second start shows neither the intro nor the tutorial's first step.
+        Host.ApplicationQuit();
+        string path = TestGame.DataPath;
+        TestGame.Reset();
+        System.Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", path);
+        Assert.True(GameHost.StartGame());
+        Assert.True(ObjectManager.inst.gameObject.activeSelf && !ObjectManager.inst.intro.gameObject.activeSelf);
+        Assert.Equal(TutorialManager2.STEP.RESULT, TutorialManager2.Instance.nowStep.value);
         Assert.Empty(Host.Errors);
     }
 
