@@ -94,8 +94,11 @@ public static class GameHost
         runner.tag = "Player";
         runner.AddComponent<BoxCollider>();
         Fill(runner.AddComponent<Player>());
-        // The bonus box starts hidden in the panel (the score only builds while it is).
-        Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
+        // The bonus box starts hidden in the panel (the score only builds while it is), and so does the
+        // intro's closing caption (IntroManager.ExitIntro shows it for 3 s).
+        Panel_UI panel = Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>());
+        panel.uiBonus.SetActive(false);
+        panel.Tutorial_Intro.SetActive(false);
         Intro();
         Fill(new GameObject("UIController").AddComponent<UIController>());
         new GameObject("EventManager").AddComponent<EventManager>();

@@ -35,6 +35,7 @@ public class StartTests
         Assert.True(intro.uiBlind.height == 100 && intro.scroll);
         intro.OnClickBackground();
         Assert.True(ObjectManager.inst.gameObject.activeSelf && !intro.gameObject.activeSelf);
+        Assert.True(Panel_UI.inst.Tutorial_Intro.activeSelf);
         Host.Tick(3.5f);
         Assert.False(Panel_UI.inst.Tutorial_Intro.activeSelf);
         Assert.Equal(TutorialManager2.STEP.LOBBY_TAP, TutorialManager2.Instance.nowStep.value);
