@@ -121,7 +121,7 @@ public static class GameHost
         new GameObject("GameController").AddComponent<GameController>();
         new GameObject("StateManager").AddComponent<StateManager>();
         Fill(new GameObject("TouchController").AddComponent<TouchController>());
-        Fill(new GameObject("BGManager").AddComponent<BGManager>());
+        Fill(new GameObject("BGManager").AddComponent<BGManager>()).Gradation.AddComponent<BGObject_Gradation>();
         CharacterManager characters = new GameObject("CharacterManager").AddComponent<CharacterManager>();
         characters.maxNPCNum = 3;
         // The UI root's scale: the screen height maps to 2 world units.
@@ -130,8 +130,12 @@ public static class GameHost
         runner.tag = "Player";
         runner.AddComponent<BoxCollider>();
         Fill(runner.AddComponent<Player>());
-        // The bonus box starts hidden in the panel (the score only builds while it is).
-        Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>()).uiBonus.SetActive(false);
+        // The bonus box starts hidden in the panel (the score only builds while it is), and so does the
+        // intro's closing caption (IntroManager.ExitIntro shows it for 3 s).
+        Panel_UI panel = Fill(Window(typeof(Panel_UI), "Panel_UI").GetComponent<Panel_UI>());
+        panel.uiBonus.SetActive(false);
+        panel.Tutorial_Intro.SetActive(false);
+        Intro();
         Fill(new GameObject("UIController").AddComponent<UIController>());
         new GameObject("EventManager").AddComponent<EventManager>();
         UI_Lobby lobby = Fill(new GameObject("UI_Lobby").AddComponent<UI_Lobby>());
@@ -163,6 +167,18 @@ public static class GameHost
         Fill(new GameObject("Icon_Equip").AddComponent<Icon_Equip>());
         new GameObject("Dron").AddComponent<TweenPosition>().gameObject.AddComponent<Dron>();
         Fill(new GameObject("Frame_AD").AddComponent<Frame_AD>());
+    }
+
+    /// <summary>The intro (hidden until ObjectManager starts it for a new player), the lobby's objects and the tutorial hints.</summary>
+    static void Intro()
+    {
+        IntroManager intro = Fill(new GameObject("Intro").AddComponent<IntroManager>());
+        intro.blindSet = new[] { 400, 300, 200, 100 };
+        intro.blindSpeed = 200;
+        intro.scrollSpeed = 1000;
+        intro.gameObject.SetActive(false);
+        Fill(new GameObject("ObjectManager").AddComponent<ObjectManager>()).intro = intro;
+        Fill(new GameObject("TutorialManager").AddComponent<TutorialManager>());
     }
 
     static void MainCamera()
@@ -214,7 +230,7 @@ public static class GameHost
         GameObject go = new GameObject(name);
         go.AddComponent<UIPanel>();
         // Panel_UI plays its result labels on child 1's Animator.
-        new GameObject("Anchor").transform.parent = go.transform;
+        new GameObject("Anchor").AddComponent<UIAnchor>().transform.parent = go.transform;
         new GameObject("Labels").AddComponent<Animator>().transform.parent = go.transform;
         if (type != null)
             Fill((Component)go.AddComponent(type));
@@ -386,7 +402,8 @@ public static class GameHost
 
     /// <summary>
     /// From a round's end back to the lobby by the windows' buttons: the save offer is given up,
-    /// the VIP offer or rate request closed, then the result. Returns whether the lobby is back.
+    /// the VIP offer or rate request closed, a new player's tutorial ends on the result's reward box,
+    /// then the result closes. Returns whether the lobby is back.
     /// </summary>
     public static bool BackToLobby()
     {
@@ -396,7 +413,14 @@ public static class GameHost
             offer.OnClickButton_Close();
         foreach (Lobby_Popup_Rate rate in UnityEngine.Object.FindObjectsOfType<Lobby_Popup_Rate>())
             rate.OnClickButton_Close();
+        if (TutorialManager2.Use())
+        {
+            EventManager.Instance.OnClickButton_SkinBox();
+            foreach (InGame_Popup_ImportCall box in UnityEngine.Object.FindObjectsOfType<InGame_Popup_ImportCall>())
+                box.OnClickButton_OK();
+        }
         InGame_Result.inst.OnClickButton_Close();
-        return RunUntil(() => TouchController.Instance.isLobby && GameController.Instance.m_currentState == GameController.InGameState.None, 5f);
+        return RunUntil(() => TouchController.Instance.isLobby && GameController.Instance.m_currentState == GameController.InGameState.None
+            && Panel_UI.inst.m_Lobby.activeSelf, 5f);
     }
 }

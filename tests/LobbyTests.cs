@@ -341,17 +341,20 @@ public class LobbyTests
         Host.Tick(1.1f);
         Assert.Equal(264f, drone.localPosition.x);
 
-        // A new player's lobby hides the frame; it shows after 3 ended plays and no tutorial.
+        // A new player's lobby hides the frame (the tutorial runs); it shows after 3 ended plays and no tutorial.
         Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         player.InGamePlayEndNum = 3;
+        NJUtil.SendGameEvent(GameEventType.LobbyActive);
+        Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
+        TutorialManager2.Instance.ResetState();
         player.isLobby2Tutorial = true;
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
         Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
         player.isLobby2Tutorial = false;
-        TutorialManager2.Instance.StartTutorial();
+        player.InGamePlayEndNum = 2;
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
         Assert.Empty(Object.FindObjectsOfType<Frame_AD>());
-        TutorialManager2.Instance.ResetState();
+        player.InGamePlayEndNum = 3;
         NJUtil.SendGameEvent(GameEventType.LobbyActive);
         Frame_AD frame = Find<Frame_AD>();
 

@@ -83,9 +83,10 @@ public class RoundTests
         Host.Tick(2f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<EffectHappyPoint>());
 
-        result.OnClickButton_Close();
-        Host.Tick(1f);
-        Assert.True(TouchController.Instance.isLobby && Panel_UI.inst.m_Lobby.activeSelf);
+        // The new player's tutorial ends on the result's reward box; the result's close brings the lobby back.
+        Assert.True(GameHost.BackToLobby());
+        Assert.Equal(TutorialManager2.STEP.END, TutorialManager2.Instance.nowStep.value);
+        Assert.True(Panel_UI.inst.m_Lobby.activeSelf);
         Assert.False(Panel_UI.inst.uiBonus.activeSelf);
         // A weak round builds its own score and fails; the best stays.
         Assert.True(GameHost.PlayRound(0.3f, null));

@@ -6,21 +6,22 @@ using Xunit;
 public class ScreenTests
 {
     [Theory]
-    [InlineData(1.3333f, ResolutionType.resolution_4v3, 960)]
-    [InlineData(1.6f, ResolutionType.resolution_16v10, 800)]
-    [InlineData(1.7777f, ResolutionType.resolution_16v9, 720)]
-    [InlineData(2f, ResolutionType.resolution_18v9, 640)]
-    [InlineData(2.0555f, ResolutionType.resolution_18_5v9, 622)]
-    [InlineData(2.1666f, ResolutionType.resolution_19_5v9, 590)]
-    [InlineData(2.2f, ResolutionType.resolution_16v9, 720)]
-    public void StartPicksTheBandOfTheScreen(float aspect, ResolutionType band, float height)
+    [InlineData(1024, 768, ResolutionType.resolution_4v3, 960)]
+    [InlineData(1280, 800, ResolutionType.resolution_16v10, 800)]
+    [InlineData(1280, 720, ResolutionType.resolution_16v9, 720)]
+    [InlineData(2160, 1080, ResolutionType.resolution_18v9, 640)]
+    [InlineData(2220, 1080, ResolutionType.resolution_18_5v9, 622)]
+    [InlineData(2340, 1080, ResolutionType.resolution_19_5v9, 590)]
+    [InlineData(2376, 1080, ResolutionType.resolution_16v9, 720)]
+    public void StartPicksTheBandOfTheScreen(int width, int height, ResolutionType band, float screenHeight)
     {
         TestGame.Reset();
+        UnityEngine.Screen.width = width;
+        UnityEngine.Screen.height = height;
         Host.LoadScene("TitleScene");
-        Camera.main.aspect = aspect;
         NJUtil.SendGameEvent(GameEventType.StartGame);
         Assert.Equal(band, GameManager.Instance.currentResolution);
-        Assert.Equal(height, NJUtil.GetScreenHeight());
+        Assert.Equal(screenHeight, NJUtil.GetScreenHeight());
     }
 
     [Fact]
@@ -78,19 +79,14 @@ public class ScreenTests
         Assert.Equal(Vector3.one * 6, item.transform.localScale);
     }
 
+    /// <summary>The host's UI_Main window, its Anchor shifted `moves` times on 19.5:9 (set before its Awake).</summary>
     static UI_Main Screen(ResolutionType band, int moves)
     {
         GameManager.Instance.currentResolution = band;
         return Host.Build(() =>
         {
-            GameObject go = new GameObject("UI_Main");
-            go.AddComponent<UIPanel>();
-            GameObject anchor = new GameObject("Anchor");
-            anchor.transform.parent = go.transform;
-            anchor.AddComponent<UIAnchor>();
-            anchor.SetActive(false);
-            UI_Main screen = go.AddComponent<UI_Main>();
-            screen.targetTransform = new List<Transform> { anchor.transform };
+            UI_Main screen = Object.Instantiate(Resources.Load<GameObject>(NJUtil.GetPrefab_Path(PrefabName.UI_Main))).GetComponent<UI_Main>();
+            screen.targetTransform = new List<Transform> { screen.transform.GetChild(0) };
             screen.movePosition = Enumerable.Repeat(new Vector3(0, -30, 0), moves).ToList();
             return screen;
         });
