@@ -24,7 +24,7 @@ public static class GameHost
             PrefabName name = window;
             Host.RegisterResource(NJUtil.GetPrefab_Path(name), () => Window(name));
         }
-        // The city map: one spot per city row and one stage per city category, then the map's manager.
+        // The city map: one spot per city row and one stage per city category, then the map's own class.
         Host.RegisterResource(NJUtil.GetPrefab_Path(PrefabName.StageMap), () =>
         {
             GameObject map = Window(null, "StageMap");
@@ -37,7 +37,7 @@ public static class GameHost
                 stage.Button_Closet.AddComponent<BoxCollider>();
                 stage.img_Building.AddComponent<UISprite>();
             }
-            map.AddComponent<StageManager>();
+            map.AddComponent<StageMap>();
             return map;
         });
         Host.RegisterResource("Prefabs/CharacterImages", CharacterImages);

@@ -197,6 +197,9 @@ public class LobbyTests
         Assert.Equal(2, TestGame.Player.curcityIndex);
         Assert.False(map.activeSelf || GameManager.Instance.isStage);
         Assert.True(Panel_UI.inst.m_Lobby.activeSelf);
+        // A back tap in the lobby leaves the closed map's timers running.
+        TouchController.Instance.Touch_Close();
+        Assert.False(GameManager.Instance.isStage);
         Assert.Empty(Host.Errors);
     }
 
