@@ -48,6 +48,8 @@ public class BGManager : EventSingleton<BGManager> {
 
     int ScreenShotType = 0;
 
+    Coroutine speedUpCoroutine;
+
     // 함수
 
     // - Hierachy
@@ -67,6 +69,7 @@ public class BGManager : EventSingleton<BGManager> {
         RegisterGameEvent(GameEventType.InGameActive);
         RegisterGameEvent(GameEventType.LobbyActive);
         RegisterGameEvent(GameEventType.InGameReady);
+        RegisterGameEvent(GameEventType.Reset_Character);
 
         CreateBG();
 
@@ -140,7 +143,8 @@ public class BGManager : EventSingleton<BGManager> {
                 break;
 
             case GameEventType.RushEnd:
-                StopCoroutine(SpeedUp());
+                if (speedUpCoroutine != null)
+                    StopCoroutine(speedUpCoroutine);
                 break;
         }
     }
@@ -323,10 +327,12 @@ public class BGManager : EventSingleton<BGManager> {
                 break;
         }
 
-        // A new SpeedUp coroutine starts on every tap while earlier ones may still run, so several
-        // can change speed at once.
+        // A new tap's SpeedUp replaces one that still runs, so only the last tap changes speed and
+        // ends the round.
         NJUtil.SendGameEvent(GameEventType.RushStart);
-        StartCoroutine(SpeedUp());
+        if (speedUpCoroutine != null)
+            StopCoroutine(speedUpCoroutine);
+        speedUpCoroutine = StartCoroutine(SpeedUp());
     }
 
     /// <summary>

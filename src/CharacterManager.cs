@@ -127,7 +127,7 @@ public class CharacterManager : EventSingleton<CharacterManager> {
 
                 npcs[npcs.Count - 1].transform.GetChild(0).localScale = new Vector3(1, 1, 1);
                 npcs[npcs.Count - 1].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-                npcs[npcs.Count - 1].transform.GetChild(0).localRotation = new Quaternion(0, 0, 0, 0);
+                npcs[npcs.Count - 1].transform.GetChild(0).localRotation = Quaternion.identity;
 
                 npcs[npcs.Count - 1].transform.GetChild(1).localScale = new Vector3(1, 1, 1);
                 npcs[npcs.Count - 1].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
@@ -158,7 +158,7 @@ public class CharacterManager : EventSingleton<CharacterManager> {
             npcs[i].transform.localPosition = new Vector3(_offsetX, 0, 0);
             npcs[i].transform.GetChild(0).localScale = new Vector3(1, 1, 1);
             npcs[i].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-            npcs[i].transform.GetChild(0).localRotation = new Quaternion(0, 0, 0, 0);
+            npcs[i].transform.GetChild(0).localRotation = Quaternion.identity;
 
             npcs[i].transform.GetChild(1).localScale = new Vector3(1, 1, 1);
             npcs[i].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
@@ -169,6 +169,9 @@ public class CharacterManager : EventSingleton<CharacterManager> {
 
             npcs[i].gameObject.SetActive(false);
         }
+
+        // As at creation, the first NextNpcLoad of the new game wraps to slot 0.
+        currentNPCIndex = maxNPCNum - 1;
     }
 
     /// <summary>
@@ -186,13 +189,13 @@ public class CharacterManager : EventSingleton<CharacterManager> {
         npcs[nextIndex].transform.localScale = new Vector3(1, 1, 1);
         float _offsetX = Random.Range(_CharaDisMin, _CharaDisMax);
         npcs[nextIndex].transform.localPosition = new Vector3(npcs[curIndex].transform.localPosition.x + _offsetX, 0, 0);
-        npcs[nextIndex].transform.localRotation = new Quaternion(0, 0, 0, 0);
+        npcs[nextIndex].transform.localRotation = Quaternion.identity;
 
         npcs[nextIndex].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-        npcs[nextIndex].transform.GetChild(0).localRotation = new Quaternion(0, 0, 0, 0);
+        npcs[nextIndex].transform.GetChild(0).localRotation = Quaternion.identity;
 
         npcs[nextIndex].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-        npcs[nextIndex].transform.GetChild(1).localRotation = new Quaternion(0, 0, 0, 0);
+        npcs[nextIndex].transform.GetChild(1).localRotation = Quaternion.identity;
 
         npcs[nextIndex].transform.GetChild(0).gameObject.SetActive(true);
         npcs[nextIndex].transform.GetChild(1).gameObject.SetActive(true);

@@ -137,6 +137,10 @@ public class RoundTests
     public void PlayerContactPaysABystanderOnceThenItSpinsOffAndComesBackAhead()
     {
         TestGame.StartToMain();
+        // A weak round first, whose recycled bystanders leave the ring some slots on; the next round starts it anew.
+        Assert.True(GameHost.PlayRound(0.3f, null));
+        Assert.True(GameHost.BackToLobby());
+        int kills = DataManager.GetData.achievementInfo.values[AchievementType.KILL];
         TouchController.Instance.Touch_All();
         Assert.True(GameHost.RunUntil(() => GameController.Instance.m_currentState == GameController.InGameState.GameStart, 10f));
         GameObject npc = CharacterManager.Instance.GetCurrentNPC();
@@ -148,6 +152,8 @@ public class RoundTests
         UserCommonInfo player = TestGame.Player;
         double paid = player.coin + (int)player.GetCurrCityTable().npc_gold * player.GetCurrCityTable().gold_boost;
         float x = npc.transform.localPosition.x;
+        Rigidbody rigidbody = body.GetComponent<Rigidbody>();
+        int forces = rigidbody.Forces.Count;
 
         Host.TriggerEnter(body.gameObject, stranger);
         Assert.Equal(CharaState.Ready, body.State);
@@ -155,10 +161,9 @@ public class RoundTests
         Host.TriggerEnter(body.gameObject, contact);
 
         Assert.Equal(paid, player.coin);
-        Assert.Equal(1, DataManager.GetData.achievementInfo.values[AchievementType.KILL]);
-        Rigidbody rigidbody = body.GetComponent<Rigidbody>();
+        Assert.Equal(kills + 1, DataManager.GetData.achievementInfo.values[AchievementType.KILL]);
         Assert.False(rigidbody.isKinematic);
-        Assert.Single(rigidbody.Forces);
+        Assert.Equal(forces + 1, rigidbody.Forces.Count);
         // Gravity pulls the flung body below the street; it is recycled past the last bystander of the ring, walking in again.
         Assert.True(GameHost.RunUntil(() => body.State == CharaState.Ready, 2f));
         Assert.True(body.gameObject.activeInHierarchy);
