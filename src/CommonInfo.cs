@@ -98,12 +98,12 @@ public class CommonInfo
 			float aX = i % aWidth;
 			float aY = Mathf.Floor(i / aWidth);
 
-			aPixNormalized.x = aX / aWidth * aSource.x;
-			aPixNormalized.y = aY / aHeight * aSource.y;
+			aPixNormalized.x = (aX + 0.5f) / aWidth * aSource.x;
+			aPixNormalized.y = (aY + 0.5f) / aHeight * aSource.y;
 
 			//Average colors
 			int aStartX = (int)Mathf.Max(Mathf.Floor(aPixNormalized.x - aPixelSize.x * 0.5f), 0);
-			// The window is clamped to the source edges, so border pixels average fewer samples.
+			// The window is clamped to the source edges.
 			int aEndX   = (int)Mathf.Min(Mathf.Ceil(aPixNormalized.x + aPixelSize.x * 0.5f), aSource.x);
 
 			int aStartY = (int)Mathf.Max(Mathf.Floor(aPixNormalized.y - aPixelSize.y * 0.5f), 0);

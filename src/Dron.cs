@@ -33,7 +33,7 @@ public class Dron
 
     void OnDisable()
     {
-        StopCoroutine(DronTimer());
+        StopAllCoroutines();
     }
 
 	IEnumerator DronTimer()

@@ -52,8 +52,8 @@ public class Lobby_Popup_Welcome : UIMaster
 
     private void Update()
     {
-        // The back key collects the gold, the same as pressing OK.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // The back key collects the gold, the same as pressing OK, while OK is on screen.
+        if (Input.GetKeyDown(KeyCode.Escape) && Panel_Center.activeSelf)
         {
             OnClickButton_OK();
         }

@@ -29,8 +29,9 @@ public class MapUI : MonoSingleton<MapUI> {
         if(isTestMode == false)
         {
             TestMode.SetActive(true);
-            // Entering test mode hides the palette, but it leaves the palette flags as they were.
+            // Entering test mode hides the palette and clears its flags, so the next touch opens it.
             ScrollBox.SetActive(false);
+            isTile = isGimmick = isItem = isNPC = false;
 
             isTestMode = true;
             MonoSingleton<MapObjectControll>.Instance.TestModeOn();

@@ -159,7 +159,7 @@ public class Panel_UI : UIMaster
         if (uiScore.activeInHierarchy)
         {
             if (!uiBonus.activeSelf)
-                Label_Score.text = EventSingleton<BGManager>.Instance.m_ScoreInt.ToString("0,0");
+                Label_Score.text = EventSingleton<BGManager>.Instance.m_ScoreInt != 0 ? EventSingleton<BGManager>.Instance.m_ScoreInt.ToString("0,0") : "0";
         }
     }
 

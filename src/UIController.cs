@@ -195,9 +195,8 @@ public class UIController : GameEventHandler
 			objectDict[_name].SetActive(true);
 		}
 
-        // Registers the window for GetUIObject the first time it is shown.
-        if (!LoadobjectDict.ContainsKey(_name))
-            LoadobjectDict.Add(_name, objectDict[_name]);
+        // Registers the window for GetUIObject; a controller made by a new scene load replaces the old entry.
+        LoadobjectDict[_name] = objectDict[_name];
     }
 
     /// <summary>

@@ -114,7 +114,10 @@ public class FlowTests
         Assert.Equal(coins + 300, player.coin);
         Assert.False(popup.gameObject.activeSelf);
 
+        // The back key takes the gold once, however often it is pressed before the popup closes.
         Welcome();
+        Host.PressKey(KeyCode.Escape);
+        Host.Tick(0.2f);
         Host.PressKey(KeyCode.Escape);
         Host.Tick(2f);
         Assert.Equal(coins + 450, player.coin);
@@ -282,7 +285,11 @@ public class FlowTests
         Assert.Equal(1f, progress.Last());
         Assert.Equal(progress.OrderBy(rt => rt), progress);
         Assert.Equal(4, steps);
-        // Each removed itself when done.
+        // Each removed itself when done; a delay with no action finished early goes too.
+        Assert.Empty(go.GetComponents<MonoBehaviour>());
+        MDelay.Begin(go, 5f, null);
+        MDelay.Finish(go, true);
+        Host.Frame();
         Assert.Empty(go.GetComponents<MonoBehaviour>());
         Assert.Empty(Host.Errors);
     }

@@ -69,6 +69,12 @@ public class PopupTests
         Assert.Equal(1, TestGame.Player.curMissionValue);
         Back();
         Assert.False(rate.activeSelf);
+
+        // A new MainScene's controller makes the window anew, and GetUIObject hands out that one.
+        Host.LoadScene("MainScene");
+        Host.Frame();
+        GameObject again = View(PrefabName.Lobby_Popup_Rate);
+        Assert.True(again && again.activeSelf);
         Assert.Empty(Host.Errors);
     }
 

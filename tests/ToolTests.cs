@@ -40,10 +40,11 @@ public class ToolTests
 
         Assert.Equal(new[] { 50, 25 }, new[] { half.width, half.height });
         Color[] pix = half.GetPixels(0);
-        // Output (10, 5) averages source columns 19-20 and rows 9-10; the corner only its own pixel.
-        Assert.Equal(0.195f, pix[5 * 50 + 10].r, 4);
-        Assert.Equal(0.19f, pix[5 * 50 + 10].g, 4);
-        Assert.Equal(new Color(0, 0, 0, 1), pix[0]);
+        // Output (10, 5) averages source columns 20-21 and rows 10-11, the corner its own 2x2 block.
+        Assert.Equal(0.205f, pix[5 * 50 + 10].r, 4);
+        Assert.Equal(0.21f, pix[5 * 50 + 10].g, 4);
+        Assert.Equal(0.005f, pix[0].r, 4);
+        Assert.Equal(0.01f, pix[0].g, 4);
     }
 
     [Fact]

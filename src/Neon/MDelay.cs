@@ -46,7 +46,7 @@ namespace Neon
             MDelay mdpr = obj.GetComponent<MDelay>();
             if(mdpr)
             {
-                if(exec)
+                if(exec && mdpr.onAction != null)
                 {
                     mdpr.onAction();
                 }
