@@ -23,11 +23,12 @@ public class ADManager : MonoSingleton<ADManager>
 
 	public void Init_Admob()
 	{
-		// Returns early once the flag is set. The second argument turns on Unity Ads test mode.
+		// Returns early once the flag is set. The game id follows the platform, and Unity Ads test
+		// mode is on only in a development build.
 		if (isInit_ADMob)
 			return;
 
-		Advertisement.Initialize(AOS_UnityAdsID, true);
+		Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? IOS_UnityAdsID : AOS_UnityAdsID, Debug.isDebugBuild);
 		isInit_ADMob = true;
 	}
 
@@ -131,7 +132,7 @@ public class ADManager : MonoSingleton<ADManager>
             // checks for it.
             OnVideoFinished = callback;
 
-            // If the placement is not ready, nothing is shown and the callback is not called.
+            // If the placement is not ready, nothing is shown and the callback gets false.
             if (Advertisement.IsReady("rewardedVideo"))
             {
                 ShowOptions options = new ShowOptions();
@@ -139,13 +140,16 @@ public class ADManager : MonoSingleton<ADManager>
 
                 Advertisement.Show("rewardedVideo", options);
             }
+            else
+                HandleShowResult(ShowResult.Failed);
         }
     }
 
     void HandleShowResult(ShowResult result)
 	{
 		bool show = false;
-		// Only Finished counts as watched. Skipped and Failed report false.
+		// Only Finished counts as watched and is announced as View_UnityAd, which lifts the ad lock.
+		// Skipped and Failed report false and lift it here.
 		switch (result)
 		{
 		case ShowResult.Finished:
@@ -156,6 +160,11 @@ public class ADManager : MonoSingleton<ADManager>
 		case ShowResult.Failed:
 			break;
 		}
+
+		if (show)
+			NJUtil.SendGameEvent(GameEventType.View_UnityAd);
+		else
+			UIController.isUnityAds = false;
 
 		if (OnVideoFinished != null)
 			OnVideoFinished(show);

@@ -19,8 +19,8 @@ public class UI_Trophy : MonoBehaviour {
 
     /// <summary>
     /// Ascending rank limits per tier. Index 0 is crown, 1 gold, 2 silver, 3 and above bronze. For
-    /// example, with {1,10,100} rank 7 gives gold, and rank 500 falls to the last index, which is
-    /// silver.
+    /// example, with {1,10,100} rank 7 gives gold, and rank 500 is above every limit and gets
+    /// bronze.
     /// </summary>
     public int[] trophyRangeMin;
     
@@ -31,8 +31,8 @@ public class UI_Trophy : MonoBehaviour {
     {
         // Defaults to 3 (bronze), so a first run that lands on bronze plays no effect.
         int currenTrophyType = PlayerPrefs.GetInt("trophyType", 3);
-        // A rank above every limit gets the last tier index.
-        int newTrophyType = trophyRangeMin.Length - 1;
+        // A rank above every limit gets bronze.
+        int newTrophyType = 3;
         for (int i=0; i< trophyRangeMin.Length; i++)
         {
             if (rank <= trophyRangeMin[i])
@@ -151,11 +151,12 @@ public class UI_Trophy : MonoBehaviour {
                     UnityEngine.SocialPlatforms.ILeaderboard leaderboard = UnityEngine.Social.CreateLeaderboard();
                     leaderboard.id = boardID;
                     leaderboard.timeScope = UnityEngine.SocialPlatforms.TimeScope.AllTime;
+                    leaderboard.SetUserFilter(new string[] { UnityEngine.Social.localUser.id });
                     leaderboard.LoadScores(success =>
                     {
                         UnityEngine.SocialPlatforms.IScore[] r = leaderboard.scores;
-                        // All scores are loaded, and the local user's entry is picked out by user
-                        // ID; with an empty list nothing changes.
+                        // Only the local user's score is loaded, wherever it ranks, and picked out
+                        // by user ID; with an empty list nothing changes.
                         if (r.Length > 0)
                         {
                             DebugPanel.inst.AddLog("userID: {0}", UnityEngine.Social.localUser.id);

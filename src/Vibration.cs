@@ -29,9 +29,12 @@ public static class Vibration
         return vibrator.Call<bool>("hasVibrator");
     }
 
+    /// <summary>
+    /// The Vibrator has no vibrate without a duration, so a plain buzz lasts 400 ms.
+    /// </summary>
     public static void Vibrate()
     {
-        vibrator.Call("vibrate");
+        vibrator.Call("vibrate", 400L);
     }
 
     public static void Vibrate(long milliseconds)

@@ -91,7 +91,10 @@ public class ServiceTests
         Assert.Empty(BannerView.Calls);
         Assert.Empty(InterstitialAd.Calls);
 
+        // On an iPhone, Unity Ads starts with the iOS game id.
+        Application.platform = RuntimePlatform.IPhonePlayer;
         ads.Init_Admob();
+        Assert.Equal(new[] { "Initialize:YOUR_IOS_UNITY_ADS_GAME_ID" }, Advertisement.Calls);
         ads.ViewBanner();
         ads.CloseBanner();
         ads.ViewBanner();
@@ -104,15 +107,17 @@ public class ServiceTests
         {
             Advertisement.Result = result;
             ads.ViewVideo(results.Add);
+            // Watched or not, the closed video lifts the ad lock.
+            Assert.False(UIController.isUnityAds);
         }
-        // Not ready: nothing is shown and nobody is called back; offline: false at once.
+        // Not ready: nothing is shown and the answer is false, with the lock lifted; offline: false at once.
         Advertisement.Ready = false;
         ads.ViewVideo(results.Add);
+        Assert.False(UIController.isUnityAds);
         Application.internetReachability = NetworkReachability.NotReachable;
         ads.ViewVideo(results.Add);
-        Assert.Equal(new[] { true, false, false, false }, results);
+        Assert.Equal(new[] { true, false, false, false, false }, results);
         Assert.Equal(3, Advertisement.Calls.Count(c => c == "Show:rewardedVideo"));
-        Assert.True(UIController.isUnityAds);
     }
 
     [Fact]
@@ -214,6 +219,13 @@ public class ServiceTests
             Assert.Equal(new[] { tier }, Enumerable.Range(0, 4).Where(i => tiers[i].activeSelf));
             Assert.Equal(effect, trophy.uiEffect.gameObject.activeSelf);
         }
+
+        // Through Social, the player's own score is loaded however far down the board it ranks.
+        for (int i = 0; i < 11; i++)
+            Social.AddScore("board", "rival-" + i, 100000 + i);
+        Social.AddScore("board", Social.localUser.id, 10);
+        trophy.UpdateRank_Service_Social("board");
+        Assert.Equal(12, trophy.rank);
         Assert.Empty(Host.Errors);
     }
 
@@ -251,7 +263,7 @@ public class ServiceTests
         try { Assert.False(Vibration.HasVibrator()); }
         finally { AndroidJavaObject.DeviceHasVibrator = true; }
 
-        Assert.Equal(new[] { "vibrate()", "vibrate(100)", "vibrate(50)", "vibrate([50, 50, 50, 50, 50, 50], -1)", "vibrate([10, 20], 2)",
+        Assert.Equal(new[] { "vibrate(400)", "vibrate(100)", "vibrate(50)", "vibrate([50, 50, 50, 50, 50, 50], -1)", "vibrate([10, 20], 2)",
             "cancel()", "hasVibrator()", "hasVibrator()" }, AndroidJavaObject.Log);
     }
 }

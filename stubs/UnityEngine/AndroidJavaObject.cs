@@ -36,11 +36,22 @@ namespace UnityEngine
             return answer == null ? default(FieldType) : (FieldType)answer;
         }
 
+        // The Vibrator's methods by argument types; JNI finds no other and throws.
+        static readonly string[] VibratorMethods = { "vibrate(Int64)", "vibrate(Int64[], Int32)", "cancel()", "hasVibrator()" };
+
         void Record(string methodName, object[] args)
         {
+            string signature = methodName + "(" + string.Join(", ", args.Select(a => a.GetType().Name)) + ")";
+            if (className == "android.os.Vibrator" && !VibratorMethods.Contains(signature))
+                throw new AndroidJavaException("java.lang.NoSuchMethodError: no method " + signature + " in android.os.Vibrator");
             if (className == "android.os.Vibrator")
                 Log.Add(methodName + "(" + string.Join(", ", args.Select(a => a is long[] ? "[" + string.Join(", ", (long[])a) + "]" : a.ToString())) + ")");
         }
+    }
+
+    public class AndroidJavaException : System.Exception
+    {
+        public AndroidJavaException(string message) : base(message) { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

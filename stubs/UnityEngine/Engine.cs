@@ -84,6 +84,8 @@ namespace UnityEngine
 
     public static class Debug
     {
+        // The host runs as a release player, not a development build.
+        public static bool isDebugBuild => false;
         public static void Log(object message) { if (Host.Verbose) Console.WriteLine(message); }
         public static void LogError(object message) { if (Host.Verbose) Console.WriteLine("Error: " + message); }
     }

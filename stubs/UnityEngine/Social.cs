@@ -12,7 +12,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore { string userID { get; } long value { get; } string formattedValue { get; } int rank { get; } }
 
-    public interface ILeaderboard { string id { get; set; } TimeScope timeScope { get; set; } void LoadScores(Action<bool> callback); IScore[] scores { get; } }
+    public interface ILeaderboard { string id { get; set; } TimeScope timeScope { get; set; } void SetUserFilter(string[] userIDs); void LoadScores(Action<bool> callback); IScore[] scores { get; } }
 
     public enum TimeScope { Today = 0, Week = 1, AllTime = 2 }
 }
@@ -114,16 +114,20 @@ namespace UnityEngine
             public int rank { get; }
         }
 
+        /// <summary>Loads the top ten ranks (the default range), or only the filtered users' scores.</summary>
         class Leaderboard : ILeaderboard
         {
+            string[] userFilter;
             public string id { get; set; }
             public TimeScope timeScope { get; set; } = TimeScope.AllTime;
             public IScore[] scores { get; private set; } = new IScore[0];
 
+            public void SetUserFilter(string[] userIDs) { userFilter = userIDs; }
+
             public void LoadScores(Action<bool> callback)
             {
                 if (user.authenticated)
-                    scores = Ranked(id);
+                    scores = Ranked(id).Where(s => userFilter == null ? s.rank <= 10 : userFilter.Contains(s.userID)).ToArray();
                 callback(user.authenticated);
             }
         }
