@@ -41,11 +41,12 @@ namespace UnityEngine
 
         void Record(string methodName, object[] args)
         {
+            if (className != "android.os.Vibrator")
+                return;
             string signature = methodName + "(" + string.Join(", ", args.Select(a => a.GetType().Name)) + ")";
-            if (className == "android.os.Vibrator" && !VibratorMethods.Contains(signature))
+            if (!VibratorMethods.Contains(signature))
                 throw new AndroidJavaException("java.lang.NoSuchMethodError: no method " + signature + " in android.os.Vibrator");
-            if (className == "android.os.Vibrator")
-                Log.Add(methodName + "(" + string.Join(", ", args.Select(a => a is long[] ? "[" + string.Join(", ", (long[])a) + "]" : a.ToString())) + ")");
+            Log.Add(methodName + "(" + string.Join(", ", args.Select(a => a is long[] ? "[" + string.Join(", ", (long[])a) + "]" : a.ToString())) + ")");
         }
     }
 
